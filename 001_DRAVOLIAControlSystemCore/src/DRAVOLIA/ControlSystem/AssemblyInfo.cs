@@ -1,0 +1,5 @@
+namespace DRAVOLIA.ControlSystem {
+    static class AssemblyInfo {
+        public const string ASSEMBLY_VERSION = "1.0.0";
+    }
+}

@@ -1,0 +1,61 @@
+using DRAVOLIA.ControlSystem.Core.Cnc;
+using DRAVOLIA.ControlSystem.Core.Machine.StartConfig;
+using System;
+using System.IO;
+using System.Text;
+using TG.CNC;
+using static TG.CNC.ToolChainCore;
+
+namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
+{
+	/// <summary>
+	/// Calls the ToolChainCore native interface for control core 0.
+	/// </summary>
+	internal class CncExecutorInternal
+	{
+		public CncExecutorInternal(ICncFormatter cncFormatter)
+		{
+			this.cncFormatter = cncFormatter;
+		}
+
+		private const int CORE = 0;
+
+		protected readonly ICncFormatter cncFormatter;
+
+		public void StartProgram(CncProgram program, StartConfiguration startConfig)
+		{
+			//Load machine params
+			StrojParametry machineParameters = new StrojParametry();
+			// Machine and G-code parameters are sent first, before compiling.
+			ToolChainCore_SetMachineParameters(CORE, ref machineParameters);
+			//Load Gcode params
+			GKodParametry gCodeParameters = new GKodParametry();
+			ToolChainCore_SetGCodeParameters(CORE, ref gCodeParameters);
+
+			StringBuilder sb = new StringBuilder();
+			// The program definition is formatted into text, which is then compiled from memory
+			// under the program name.
+			cncFormatter.Format(program.Definition, new StringWriter(sb));
+			
+			ToolChainCore_CompileFromMemory(CORE, program.Name, sb.ToString());
+			ToolChainCore_GCodePrefixPostfix(CORE, "", "");
+			// The feed is given to the core in millimetres per minute.
+			ToolChainCore_SetRelFeed(CORE, program.Config.BasicConfiguration.Speed.MillimetersPerMinutes);
+			ToolChainCore_StartCNC(CORE, 0);
+		}
+
+		public TimeSpan CalculateDuration(CncProgram program)
+		{
+			return CncManipulation.CalculateDuration(CORE, 0);
+		}
+
+		public void StopProgram()
+		{
+			ToolChainCore_StopCNC(CORE);
+		}
+
+		public void PauseProgram()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace DRAVOLIA.ControlSystem.Core.Machine.Command
+{
+	/// <summary>
+	/// Carries no data.
+	/// </summary>
+	public class MovementCommand : ManualCommand
+	{
+	}
+}

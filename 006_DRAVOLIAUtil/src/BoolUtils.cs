@@ -1,0 +1,9 @@
+namespace DRAVOLIA.Util {
+	/// <summary>
+	/// Named constants for true and false.
+	/// </summary>
+	public class BoolUtils {
+		public const bool TRUE = true;
+		public const bool FALSE = false;
+	}
+}

@@ -1,0 +1,72 @@
+namespace CalreVex.IO
+{
+    /// <summary>
+    /// Values follow the Windows FILE_DEVICE numbering used in the device-type field of I/O control
+    /// codes. Each number is explicit because callers rely on the value, not the name; reordering
+    /// or inserting entries would change every code built from them. Names such as Bepp are kept
+    /// exactly as they stand.
+    /// </summary>
+    public enum DeviceType
+    {
+        Invalid = 0,
+        Bepp = 1,
+        CDRom = 2,
+        CDRomFileSystem = 3,
+        Controller = 4,
+        DataLink = 5,
+        Dfs = 6,
+        Disk = 7,
+        DiskFileSystem = 8,
+        FileSystem = 9,
+        InportPort = 10,
+        Keyboard = 11,
+        Mailslot = 12,
+        MidiIn = 13,
+        MidiOut = 14,
+        Mouse = 15,
+        MultiUncProvider = 16,
+        NamedPipe = 17,
+        Network = 18,
+        NetworkBrowser = 19,
+        NetworkFileSystem = 20,
+        Null = 21,
+        ParallelPort = 22,
+        PhysicalNetcard = 23,
+        Printer = 24,
+        Scanner = 25,
+        SerialMousePort = 26,
+        SerialPort = 27,
+        Screen = 28,
+        Sound = 29,
+        Streams = 30,
+        Tape = 31,
+        TapeFileSystem = 32,
+        Transport = 33,
+        Unknown = 34,
+        Video = 35,
+        VirtualDisk = 36,
+        WaveIn = 37,
+        WaveOut = 38,
+        Port8042 = 39,
+        NetworkRedirector = 40,
+        Battery = 41,
+        BusExtender = 42,
+        Modem = 43,
+        Vdm = 44,
+        MassStorage = 45,
+        Smb = 46,
+        KS = 47,
+        Changer = 48,
+        Smartcard = 49,
+        Acpi = 50,
+        Dvd = 51,
+        FullscreenVideo = 52,
+        DfsFileSystem = 53,
+        DfsVolume = 54,
+        Serenum = 55,
+        TermSrv = 56,
+        Ksec = 57,
+        Fips = 58,
+        Infiniband = 59
+    }
+}

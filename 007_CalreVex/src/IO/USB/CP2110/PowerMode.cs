@@ -1,0 +1,12 @@
+namespace CalreVex.IO.USB.CP2110
+{
+    /// <summary>
+    /// Implicit values 0 to 2 follow declaration order; names are kept as they stand.
+    /// </summary>
+    public enum PowerMode
+    {
+        bus,
+        self_vregdis,
+        self_vregen,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bradevik.RemoteControl.Infrastructure
+{
+    /// <summary>
+    /// Which action the start button currently performs.
+    /// </summary>
+    public enum StartButtonMode
+    {
+        Play,
+        Pause
+    }
+}
