@@ -16,10 +16,10 @@ namespace DRAVOLIA.Util {
 		}
 	}
 
-	public class TypeUtils {
+	public static class TypeUtils {
 		/// <summary>
 		/// Starts with the type itself and ends at object.
 		/// </summary>
-		public static IEnumerable<Type> GetTypeChain( Type type ) => new DelegateEnumerator<Type>( type, t => t.BaseType );
+		public static IEnumerable<Type> GetTypeChain( this Type type ) => new DelegateEnumerator<Type>( type, t => t.BaseType );
 	}
 }
