@@ -1,0 +1,32 @@
+using System.ComponentModel.Composition;
+using System.Windows.Controls;
+using DRAVOLIA.ControlSystem.Core;
+using DRAVOLIA.ControlSystem.Core.Cnc;
+using DRAVOLIA.ControlSystem.Core.Modularity;
+
+namespace DRAVOLIA.ControlSystem.GUI.View.Cnc.Configuration
+{
+    /// <summary>
+    /// Piercing type and the piercing values of the current program.
+    /// </summary>
+    [ViewExport(Regions.CNC_CONFIGURATION_PIERCING, "PiercingConfigurationView")]
+    public partial class PiercingConfigurationView : UserControl, ICncConfiguration
+    {
+        [Import]
+        public BasicCncConfigurationViewModel ViewModel
+        {
+            get => (BasicCncConfigurationViewModel) DataContext;
+            set => DataContext = value;
+        }
+
+        public PiercingConfigurationView()
+        {
+            ContainerService.SatisfyImportsOnce(this);
+            InitializeComponent();
+        }
+
+        public void SetCurrentCncProgram(CncProgram program) => ViewModel.Load(program);
+
+        public void PreSave() => ViewModel.Save();
+    }
+}
