@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.ComponentModel.Composition;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;

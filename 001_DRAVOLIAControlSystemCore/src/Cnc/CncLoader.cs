@@ -39,7 +39,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc
             // Creates the settings file next to the program when it is missing, so a first load
             // always leaves one behind.
             var properties = this.LoadCnConfigurationFile(filePath);
-            this.logger.Log(new LogEntry(Severity.Info, LogSource.Application(), Msgs.CNCPropertyFileLoadSuccess));
+            this.logger.Log(new LogEntry(Severity.Info, LogSource.Application(), string.Format(Msgs.CNCPropertyFileLoadSuccess, properties.config.FilePath)));
 
             // The program name is the file name without its extension, e.g. "C:\jobs\plate.cnc"
             // gives "plate".

@@ -91,7 +91,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 
 			protected override string FormatCncInternal(CircularMoveCommand cmd, string currString) {
 				// Counter-clockwise writes G03 and clockwise writes G02.
-				return $"{currString} G0{(cmd.Direction == Angle.Direction.CCW ? 3 : 2)}";
+				return $"{currString} G0{(cmd.Direction == Angle.Direction.Ccw ? 3 : 2)}";
 			}
 		}
 

@@ -4,7 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using DRAVOLIA.ControlSystem.Core.Event;
 using DRAVOLIA.ControlSystem.Core.Logging;
-using DRAVOLIA.ControlSystem.Core.Properties.Internal;
+using static DRAVOLIA.ControlSystem.Core.Properties.Internal;
 
 namespace DRAVOLIA.ControlSystem.Core.Diagnostics {
 	[Export(typeof(ISosService))]

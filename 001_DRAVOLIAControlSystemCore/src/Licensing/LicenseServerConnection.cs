@@ -18,7 +18,7 @@ namespace DRAVOLIA.ControlSystem.Core.Licensing
 		/// </summary>
 		public IEnumerable<ModuleLicense> RetrieveLicensesFromServer()
 		{
-			ApplicationInfo data = new ApplicationInfo
+			var data = new DRAVOLIA.ControlSystem.LicenseService.Client.Api.ApplicationInfo
 			{
 				AppUid = Core.Properties.Internal.Default.appGuid,
 			};

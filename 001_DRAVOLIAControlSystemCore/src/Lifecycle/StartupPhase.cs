@@ -4,9 +4,10 @@
 
 namespace DRAVOLIA.ControlSystem.Core.Lifecycle {
     /// <summary>
-    /// Members get 0 to 3 by position, so moving one changes its value.
+    /// Members get 0 to 4 by position, so moving one changes its value.
     /// </summary>
     public enum StartupPhase {
+        Init,
         BeforeShellCreation,
         BeforeShellInitialization,
         AfterShellInitialization,

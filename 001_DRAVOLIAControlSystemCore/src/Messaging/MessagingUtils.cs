@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using DRAVOLIA.ControlSystem.Core.Logging;
 
 namespace DRAVOLIA.ControlSystem.Core.Messaging

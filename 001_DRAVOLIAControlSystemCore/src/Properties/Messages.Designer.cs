@@ -237,7 +237,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Module [{0}] loading start.
+        ///   Looks up a localized string similar to Module loading start.
         /// </summary>
         internal static string ModuleLoadingStart {
             get {
@@ -282,7 +282,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Syntax error.
+        ///   Looks up a localized string similar to Syntax error in file [{0}] on line {1}.
         /// </summary>
         internal static string ParseException {
             get {
@@ -327,7 +327,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unable to connect to shared memory. {0}.
+        ///   Looks up a localized string similar to Unable to connect to shared memory.
         /// </summary>
         internal static string SharedMemoryConnectionError {
             get {

@@ -102,7 +102,7 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
             LoggingUtils.Log(new LogEntry(
                 Severity: Severity.Info,
                 Source: LogSource.Application(),
-                Description: Messages.PlcLoading
+                Description: string.Format(Messages.PlcLoading, plcLocation)
             ));
             var writeLocation = ReadWrite.Write_WString(MemoryType.LIBRARY, 296, plcLocation);
             var raiseFlag = ReadWrite.Write_I32(MemoryType.LIBRARY, 1320, 1);

@@ -212,7 +212,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Cnc886
                 var Y = ParseUtils.ParseNumber(m.Groups["Y"].Value);
                 var R = ParseUtils.ParseNumber(m.Groups["R"].Value);
 
-                this.Parser.structure.AddCommand(new CircularMoveCommand(this.Parent.N, new Vector3(X, Y, 0), R, g == 2 ? DRAVOLIA.Geometry.Angle.Direction.Clockwise : DRAVOLIA.Geometry.Angle.Direction.CounterClockwise));
+                this.Parser.structure.AddCommand(new CircularMoveCommand(this.Parent.N, new Vector3(X, Y, 0), R, g == 2 ? DRAVOLIA.Geometry.Angle.Direction.Cw : DRAVOLIA.Geometry.Angle.Direction.Ccw));
                 return CncParseFilterResult.Accepted;
             }
         }

@@ -24,7 +24,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Configuration
             if (File.Exists(path))
                 return false;
 
-            LoggingUtils.Log(new LogEntry(Severity.Info, LogSource.Application(), AppMsgs.CNCPropertyFileCreating));
+            LoggingUtils.Log(new LogEntry(Severity.Info, LogSource.Application(), string.Format(AppMsgs.CNCPropertyFileCreating, path)));
 
             var configFileMap = new ExeConfigurationFileMap() { ExeConfigFilename = path };
             var cfg = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
@@ -34,7 +34,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Configuration
             if (Settings.Default.cncConfigFileHidden)
                 FileUtils.HideFile(path);
 
-            LoggingUtils.Log(new LogEntry(Severity.Info, LogSource.Application(), AppMsgs.CNCPropertyFileCreatingSuccess));
+            LoggingUtils.Log(new LogEntry(Severity.Info, LogSource.Application(), string.Format(AppMsgs.CNCPropertyFileCreatingSuccess, path)));
             return true;
         }
 

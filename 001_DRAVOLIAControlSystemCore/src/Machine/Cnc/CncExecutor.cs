@@ -89,11 +89,11 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 
 		private void SetExecutionState(CncProgramExecutionState.ExecutionState state)
 		{
-			// Each transition is announced, and the machine is set Busy for Executing or Paused
-			// and Idle for Idle.
+			// Each transition is announced, and the machine is set CncProgram for Executing or
+			// Paused and Idle for Idle.
 			ProgramExecution.CurrentState = state;
 			eventDispatcher.DispatchEvent(new CncExecutionStateChangedEvent(ProgramExecution));
-			machine.CurrentState = ProgramExecution.CurrentState == CncProgramExecutionState.ExecutionState.Idle ? MachineState.Idle : MachineState.Busy;
+			machine.CurrentState = ProgramExecution.CurrentState == CncProgramExecutionState.ExecutionState.Idle ? MachineState.Idle : MachineState.CncProgram;
 		}
 	}
 }

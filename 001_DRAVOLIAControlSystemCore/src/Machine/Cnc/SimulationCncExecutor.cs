@@ -137,12 +137,12 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 
 		/// <summary>
 		/// Requires ProgramExecution to be non-null. The machine state follows it: Idle maps to
-		/// Idle, and both Executing and Paused map to InProcess.
+		/// Idle, and both Executing and Paused map to CncProgram.
 		/// </summary>
 		private void SetExecutionState(CncProgramExecutionState.ExecutionState state) {
 			ProgramExecution.CurrentState = state;
 			eventDispatcher.DispatchEvent(new CncExecutionStateChangedEvent(ProgramExecution));
-			machine.CurrentState = ProgramExecution.CurrentState == CncProgramExecutionState.ExecutionState.Idle ? MachineState.Idle : MachineState.InProcess;
+			machine.CurrentState = ProgramExecution.CurrentState == CncProgramExecutionState.ExecutionState.Idle ? MachineState.Idle : MachineState.CncProgram;
 		}
 
 		/// <summary>
@@ -258,7 +258,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 					}
 
 					// Angle distances are unsigned, so a clockwise arc turns by a negative angle.
-					if (cmd.Direction == Angle.Direction.CW)
+					if (cmd.Direction == Angle.Direction.Cw)
 						angleToGo *= -1;
 
 					Angle currAngle = circle.GetAngle(headPos) + angleToGo;
