@@ -228,7 +228,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Module loading fail.
+        ///   Looks up a localized string similar to Module [{0}] loading fail.
         /// </summary>
         internal static string ModuleLoadFail {
             get {
@@ -246,7 +246,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Module is not licensed.
+        ///   Looks up a localized string similar to Module [{0}] is not licensed.
         /// </summary>
         internal static string ModuleLoadLicenseInvalid {
             get {
@@ -255,7 +255,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Module loaded.
+        ///   Looks up a localized string similar to Module [{0}] loaded.
         /// </summary>
         internal static string ModuleLoadSuccess {
             get {
@@ -318,7 +318,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Connected to shared memory.
+        ///   Looks up a localized string similar to Connected to shared memory (communication version {0}, memory version {1}).
         /// </summary>
         internal static string SharedMemoryConnection {
             get {
@@ -336,7 +336,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The shared memory version is incompatible.
+        ///   Looks up a localized string similar to The shared memory version is incompatible (expected {0}, found {1}).
         /// </summary>
         internal static string SharedMemoryVersionMismatch {
             get {
