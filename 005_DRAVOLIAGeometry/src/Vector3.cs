@@ -20,6 +20,9 @@ namespace DRAVOLIA.Geometry
         public Vector3(Vector2 xy, double z) : this(xy.X, xy.Y, z)
         { }
 
+        public Vector3() : this(0, 0, 0)
+        { }
+
         public new static Vector3 Zero => new Vector3(0, 0, 0);
 
         public override int ElementCount => ELEMENT_COUNT;
@@ -33,6 +36,11 @@ namespace DRAVOLIA.Geometry
         {
             Vector3 delta = other - this;
             return delta / delta.Length();
+        }
+
+        public Vector3 Cross(Vector3 other)
+        {
+            return new Vector3(Y * other.Z - Z * other.Y, Z * other.X - X * other.Z, X * other.Y - Y * other.X);
         }
 
         public override string ToString(string format)

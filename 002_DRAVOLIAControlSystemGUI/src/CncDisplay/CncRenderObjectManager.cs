@@ -3,7 +3,7 @@ using System.ComponentModel.Composition;
 using DRAVOLIA.ControlSystem.Core;
 using DRAVOLIA.ControlSystem.Core.Cnc;
 using DRAVOLIA.ControlSystem.Core.Cnc.Commands;
-using DRAVOLIA.ControlSystem.Core.Cnc.CncProgramDiscretization;
+using static DRAVOLIA.ControlSystem.Core.Cnc.CncProgramDiscretization;
 using DRAVOLIA.ControlSystem.Core.Event;
 using DRAVOLIA.ControlSystem.Core.Machine;
 using DRAVOLIA.ControlSystem.Core.Machine.Cnc;
@@ -231,7 +231,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
                         to.Position,
                         type == MoveType.QuickMove
                             ? CncProgramShader.ColorPalette.Color.QuickMove
-                            : CncProgramShader.ColorPalette.Color.ProcessMove,
+                            : CncProgramShader.ColorPalette.Color.Cut,
                         from.Id,
                         to.Id);
                 },

@@ -206,7 +206,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
                 return;
             }
 
-            Rectangle2D boundingBox = cncProgramService.CurrentProgram.Definition.CalculateBoundingBox(currentStartConfigService.Current);
+            Rectangle2D boundingBox = CncProgramUtils.CalculateBoundingBox(cncProgramService.CurrentProgram.Definition, currentStartConfigService.Current);
             camera.Focus(boundingBox, FOCUS_SCREEN_PERCENT);
         }
 

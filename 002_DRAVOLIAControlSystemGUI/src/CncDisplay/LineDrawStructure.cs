@@ -45,8 +45,8 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
         /// together with Position.
         /// </summary>
         public void AddLine(
-            Vector3 from,
-            Vector3 to,
+            DRAVOLIA.Geometry.Vector3 from,
+            DRAVOLIA.Geometry.Vector3 to,
             CncProgramShader.ColorPalette.Color color,
             float index1,
             float index2

@@ -46,11 +46,11 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
 			void AddLine(CncProgramDiscretization.PositionInfo from, CncProgramDiscretization.PositionInfo to, MoveType type)
 			{
 				// Only working moves are drawn; rapid moves are left out of the thumbnail.
-				if (type == MoveType.Work)
+				if (type == MoveType.Cut)
 					drawStructure.AddLine(from.Position, to.Position);
 			}
 
-			toolpathBuilder.BuildPath(definition, AddLine);
+			toolpathBuilder.BuildPath(definition, AddLine, null);
 
 			// Must follow BuildPath; an empty program leaves no buffer and nothing is drawn.
 			drawStructure.BuildBuffer();

@@ -61,7 +61,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Messaging
                 case Severity.Trace:
                 case Severity.Debug:
                     return VistaTaskDialogIcon.Shield;
-                case Severity.Monitoring:
+                case Severity.UserTrace:
                 case Severity.Info:
                     return VistaTaskDialogIcon.Information;
                 case Severity.Warning:
@@ -75,7 +75,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Messaging
         }
 
         /// <summary>
-        /// Monitoring shares the Debug title even though it uses the information icon.
+        /// UserTrace shares the Debug title even though it uses the information icon.
         /// </summary>
         string GetDefaultTitle(Severity severity)
         {
@@ -83,7 +83,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Messaging
             {
                 case Severity.Trace:
                 case Severity.Debug:
-                case Severity.Monitoring:
+                case Severity.UserTrace:
                     return Messages.Debug;
                 case Severity.Info:
                     return Messages.Info;

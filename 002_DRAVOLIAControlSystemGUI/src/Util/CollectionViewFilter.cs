@@ -12,7 +12,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
 
         public delegate bool? FilterDelegate(CollectionViewFilter<T> filter, T obj);
 
-        protected IDictionary<string, object> Values { get; }
+        protected IDictionary<string, object> Values { get; } = new Dictionary<string, object>();
 
         
         protected ICollectionView View { get; }
@@ -22,6 +22,12 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
         public bool DefaultVal { get; set; }
 
         public bool? ObjectNullReturnVal { get; set; }
+
+        public CollectionViewFilter(ICollectionView view)
+        {
+            View = view;
+        }
+
         /// <summary>
         /// Setting a value that differs from the current one refreshes the view; an equal value is
         /// a no-op.

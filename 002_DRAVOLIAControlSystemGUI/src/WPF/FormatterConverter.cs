@@ -11,7 +11,7 @@ namespace DRAVOLIA.ControlSystem.GUI.WPF
     {
         IFormatter Formatter { get; }
 
-        public FormatterConverter() : this(null) {}
+        public FormatterConverter() : this((string) null) {}
         /// <summary>
         /// Looks up the formatter from the container by contract name; the parameterless
         /// constructor passes a null name.

@@ -1,4 +1,5 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DRAVOLIA.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DRAVOLIA.ControlSystem.GUI")]
 
 namespace DRAVOLIA.ControlSystem {
     static class AssemblyInfo {

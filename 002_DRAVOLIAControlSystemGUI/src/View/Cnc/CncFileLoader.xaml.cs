@@ -106,7 +106,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
                 GCodeBrowser.SetLineError((int)((CncParseException)ex).LineNumber);
             }
             messaging.ShowMessage(new UserMessage(Core.Logging.Severity.Error,
-                InternalMessages.CncProgramContainsExceptions, innerException: ex));
+                InternalMessages.CncProgramContainsExceptions, exception: ex));
         }
 
         /// <summary>

@@ -69,14 +69,4 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
             Exit?.Invoke();
         }
     }
-    
-    /// <summary>
-    /// Views placed in the cncProgramLoadType region must implement this interface to be wired up.
-    /// </summary>
-    public interface ICncFileLoadType
-    {
-        event EventHandler CncFileLoaded;
-
-        event EventHandler RequestClose;
-    }
 }

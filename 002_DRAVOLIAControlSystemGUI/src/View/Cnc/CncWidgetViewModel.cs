@@ -28,9 +28,9 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
         protected readonly DelegateEventListener<CncExecutionStateChangedEvent> executionStateChanged;
 
         /// <summary>
-        /// Assumed stopped until the first MachineStateChangedEvent arrives.
+        /// Assumed idle until the first MachineStateChangedEvent arrives.
         /// </summary>
-        private MachineState state = MachineState.Stopped;
+        private MachineState state = MachineState.Idle;
 
         /// <summary>
         /// Gets or sets whether the pause button is enabled.
@@ -95,9 +95,9 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
 
         private void ExecutionStateChanged(CncExecutionStateChangedEvent ev)
         {
-            // A missing execution is treated as Created, which enables Start only while the
-            // machine is stopped.
-            ExecutionState = ev.ProgramExecution?.CurrentState ?? CncProgramExecutionState.ExecutionState.Created;
+            // A missing execution is treated as Idle, which enables Start only while the
+            // machine is idle.
+            ExecutionState = ev.ProgramExecution?.CurrentState ?? CncProgramExecutionState.ExecutionState.Idle;
             RecalculateButtons();
         }
 
@@ -118,7 +118,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
 
             // Set before the listeners are created, so the first recalculation sees a defined
             // state.
-            ExecutionState = CncProgramExecutionState.ExecutionState.Created;
+            ExecutionState = CncProgramExecutionState.ExecutionState.Idle;
 
             Start = new SimpleCommand(o => StartProgram());
             Pause = new SimpleCommand(o => PauseProgram());
@@ -164,21 +164,21 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
         }
 
         /// <summary>
-        /// Branch order matters. A missing program or an Error state disables both buttons first.
-        /// Stopped then enables Start whatever the execution state is. Only after that do Paused
-        /// and Started decide. Any other execution state leaves both flags unchanged.
+        /// Branch order matters. A missing program or manual movement disables both buttons first.
+        /// Idle then enables Start whatever the execution state is. Only after that do Paused
+        /// and Executing decide. Any other execution state leaves both flags unchanged.
         /// </summary>
         private void RecalculateButtons()
         {
-			LoadEnabled = state == MachineState.Stopped;
-			ConfigurationEnabled = state == MachineState.Stopped && IsProgramLoaded;
+			LoadEnabled = state == MachineState.Idle;
+			ConfigurationEnabled = state == MachineState.Idle && IsProgramLoaded;
 
-			if (!IsProgramLoaded || state == MachineState.Error)
+			if (!IsProgramLoaded || state == MachineState.Manual)
 			{
 				PauseEnabled = false;
 				StartEnabled = false;
 			}
-			else if (state == MachineState.Stopped)
+			else if (state == MachineState.Idle)
             {
                 PauseEnabled = false;
                 StartEnabled = true;
@@ -188,7 +188,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
                 PauseEnabled = false;
                 StartEnabled = true;
             }
-            else if (ExecutionState == CncProgramExecutionState.ExecutionState.Started)
+            else if (ExecutionState == CncProgramExecutionState.ExecutionState.Executing)
 			{
 				PauseEnabled = true;
                 StartEnabled = false;

@@ -51,7 +51,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
 
         private void MachineStateChanged(MachineStateChangedEvent ev)
         {
-            var isExecuting = ev.MachineState == MachineState.ExecutingProgram;
+            var isExecuting = ev.MachineState == MachineState.CncProgram;
             Visibility = isExecuting ? Visibility.Visible : Visibility.Collapsed;
 
             if (isExecuting)

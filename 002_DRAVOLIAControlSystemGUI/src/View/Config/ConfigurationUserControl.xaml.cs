@@ -144,13 +144,13 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Config
             }
             // string.CompareTo compares by the current culture, not ordinally.
             futureSettingProperties.Sort((x, y) => x.Name.CompareTo(y.Name));
-            settingProperties.AddRange(futureSettingProperties);
+            futureSettingProperties.ForEach(settingProperties.Add);
 
             AvailableModules.Clear();
             // The Empty pair comes first, ahead of one entry per module.
             AvailableModules.Add(ValueLabelPair<string>.Empty);
             // Distinct collapses several sections of the same module into one entry.
-            AvailableModules.AddRange(sections.Select(s => s.SectionPath.ModuleName).Distinct().Select(s => new ValueLabelPair<string>(s)));
+            sections.Select(s => s.SectionPath.ModuleName).Distinct().Select(s => new ValueLabelPair<string>(s)).ForEach(AvailableModules.Add);
 
             settingsLoaded = true;
         }

@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Input;
-using DRAVOLIA.ControlSystem.GUI.WPF.ViewModel;
 using DRAVOLIA.ControlSystem.Core;
 using DRAVOLIA.ControlSystem.Core.Machine;
 using DRAVOLIA.Geometry;

@@ -52,10 +52,10 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Movement
 
         private void MachineStateChanged(MachineStateChangedEvent ev)
         {
-            // General controls need the Started state, while movement controls stay enabled in
-            // every state except Error.
-            ControlsEnabled = ev.MachineState == MachineState.Started;
-            MovementControlsEnabled = ev.MachineState != MachineState.Error;
+            // General controls need the Idle state, while movement controls stay enabled in
+            // every state except a running CNC program.
+            ControlsEnabled = ev.MachineState == MachineState.Idle;
+            MovementControlsEnabled = ev.MachineState != MachineState.CncProgram;
         }
 
         public void StartMovement(Vector3 speeds)

@@ -6,7 +6,6 @@ using DRAVOLIA.ControlSystem.GUI.WPF.View;
 using DRAVOLIA.ControlSystem.Core;
 using DRAVOLIA.ControlSystem.Core.Machine;
 using DRAVOLIA.ControlSystem.Core.Machine.Command;
-using DRAVOLIA.ControlSystem.Core.Machine.Cnc.Operations;
 using DRAVOLIA.WPFUtil;
 using DRAVOLIA.WPFUtil.Command;
 using DRAVOLIA.Geometry;

@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using DRAVOLIA.ControlSystem.Core.Machine;
 using DRAVOLIA.WPFUtil;
 using DRAVOLIA.Util.Value;
-using UnitsNet.Extensions.NumberToSpeed;
 using DRAVOLIA.Geometry;
 
 namespace DRAVOLIA.ControlSystem.GUI.View.Movement
@@ -49,7 +48,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Movement
                 movePoint = (Vector3Mutable) (movePoint + this.machine.Heads[0].Position);
 
             // The entered speed is interpreted as millimetres per minute.
-            movementService.MoveTo(movePoint, Speed.Value.MillimetersPerMinutes());
+            movementService.MoveTo(movePoint, UnitsNet.Speed.FromMillimetersPerMinutes(Speed.Value));
         }
     }
 }

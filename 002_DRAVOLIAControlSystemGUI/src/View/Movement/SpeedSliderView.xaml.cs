@@ -75,7 +75,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Movement
             var sign = "1" == (string) buttonBase.Tag ? 1 : -1;
             Slider.Value += sign * Slider.LargeChange;
             // Keeps the value inside the slider range after a LargeChange step.
-            Slider.Value = Slider.Value.Clamp(Slider.Minimum, Slider.Maximum);
+            Slider.Value = MyMath.Clamp(Slider.Value, Slider.Minimum, Slider.Maximum);
         }
 
         private void InitializeSpeedSetters(IList<double> speedLevels)

@@ -84,7 +84,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.StartConfig
 
             Current = GetCurrent();
 
-            startConfigService.Configurations.CollectionChanged += Configurations_CollectionChanged;
+            ((INotifyCollectionChanged) startConfigService.Configurations).CollectionChanged += Configurations_CollectionChanged;
 
             AddConfigurationCommand = new SimpleCommand(_ => startConfigService.AddConfiguration(
                 new StartConfiguration()));

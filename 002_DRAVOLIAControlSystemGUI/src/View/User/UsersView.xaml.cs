@@ -2,8 +2,6 @@ using MahApps.Metro.IconPacks;
 using DRAVOLIA.ControlSystem.Core;
 using DRAVOLIA.ControlSystem.Core.Authorization;
 using DRAVOLIA.ControlSystem.GUI.Util;
-using DRAVOLIA.WPFUtil.AttachedProperty;
-using DRAVOLIA.WPFUtil.ExtensionMethods;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
