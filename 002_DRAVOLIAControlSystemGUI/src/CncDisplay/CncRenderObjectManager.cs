@@ -18,9 +18,8 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
 {
     /// <summary>
     /// Keeps three vertex buffers: static machine edges, the tool path, and dynamic parts redrawn
-    /// before every frame.
+    /// before every frame. The renderer control that creates it adds it to the container.
     /// </summary>
-    [Export]
     internal class CncRenderObjectManager : DisposableBase
     {
         /// <summary>
