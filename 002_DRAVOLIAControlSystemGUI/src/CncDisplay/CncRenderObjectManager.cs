@@ -18,8 +18,9 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
 {
     /// <summary>
     /// Keeps three vertex buffers: static machine edges, the tool path, and dynamic parts redrawn
-    /// before every frame. The renderer control that creates it adds it to the container.
+    /// before every frame.
     /// </summary>
+    [Export]
     internal class CncRenderObjectManager : DisposableBase
     {
         /// <summary>

@@ -87,8 +87,6 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
             camera = Renderer.Camera;
 
             cncRenderObjectManager = new CncRenderObjectManager(renderContainer, eventDispatcher, Renderer.Device);
-            // The start configuration window rotates the tool path preview through it.
-            ContainerService.Container.ComposeExportedValue(cncRenderObjectManager);
             eventListener = new DelegateEventListener<CurrentCncProgramChangedEvent>(eventDispatcher, OnCncProgramLoad);
             DrawWindow.Renderer = Renderer;
         }
