@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using CalreVex.Bootloaders.MicroChip.HIDBootloader;
+using static CalreVex.Bootloaders.MicroChip.HIDBootloader;
 
 namespace CalreVex.Converters
 {
@@ -51,7 +51,7 @@ namespace CalreVex.Converters
                             // Only records lying wholly inside the region are written. For
                             // example, with Address 0x1000 and Size 0x800, a 16-byte record at
                             // 0x17F8 is skipped.
-                            if ((memoryRegion.Address <= upperAdress + lowerAdress) && ((memoryRegion.Address + memoryRegion.Size) >= (upperAdress + lowerAdress + byteCount)))
+                            if ((memoryRegion.Address <= (uint)(upperAdress + lowerAdress)) && ((memoryRegion.Address + memoryRegion.Size) >= (uint)(upperAdress + lowerAdress + byteCount)))
                             {
                                 binWriter.Seek(upperAdress + lowerAdress - (int)memoryRegion.Address, SeekOrigin.Begin);
 
@@ -88,14 +88,18 @@ namespace CalreVex.Converters
                             checkSum += (upperAdress) & 0xFF;
                             checkSum += (upperAdress >> 8) & 0xFF;
                             // A linear base is shifted left by 16. For example, 0x0001 gives a
-                            // base of 0x10000.
+                            // base of 0x10000. From 0x8000 up the base sets the sign bit, so
+                            // the address sums are read as uint.
                             upperAdress = upperAdress << 16;
                             break;
 
                         case RecordType.StartSegment:
-                            break;
-
                         case RecordType.StartLinear:
+                            // The start address is data too and counts in the checksum.
+                            for (int i = 0; i < byteCount; i++)
+                            {
+                                checkSum += Convert.ToByte(curLine.Substring(9 + 2 * i, 2), 16);
+                            }
                             break;
 
                         default:
@@ -157,7 +161,7 @@ namespace CalreVex.Converters
                     {
                         case RecordType.Data:
                             // Same region bounds test as the StringReader overload.
-                            if ((memoryRegion.Address <= upperAdress + lowerAdress) && ((memoryRegion.Address + memoryRegion.Size) >= (upperAdress + lowerAdress + byteCount)))
+                            if ((memoryRegion.Address <= (uint)(upperAdress + lowerAdress)) && ((memoryRegion.Address + memoryRegion.Size) >= (uint)(upperAdress + lowerAdress + byteCount)))
                             {
                                 binWriter.Seek(upperAdress + lowerAdress - (int)memoryRegion.Address, SeekOrigin.Begin);
 
@@ -193,9 +197,12 @@ namespace CalreVex.Converters
                             break;
 
                         case RecordType.StartSegment:
-                            break;
-
                         case RecordType.StartLinear:
+                            // The start address is data too and counts in the checksum.
+                            for (int i = 0; i < byteCount; i++)
+                            {
+                                checkSum += Convert.ToByte(curLine.Substring(9 + 2 * i, 2), 16);
+                            }
                             break;
 
                         default:
@@ -251,7 +258,7 @@ namespace CalreVex.Converters
 
                     // Seek runs before every record, even non-data ones, and it uses the base
                     // address that was set before this record.
-                    binWriter.Seek(upperAdress + lowerAdress, SeekOrigin.Begin);
+                    binWriter.BaseStream.Seek((uint)(upperAdress + lowerAdress), SeekOrigin.Begin);
                     switch (recordtype)
                     {
                         case RecordType.Data:
@@ -282,9 +289,12 @@ namespace CalreVex.Converters
                             break;
 
                         case RecordType.StartSegment:
-                            break;
-
                         case RecordType.StartLinear:
+                            // The start address is data too and counts in the checksum.
+                            for (int i = 0; i < byteCount; i++)
+                            {
+                                checkSum += Convert.ToByte(curLine.Substring(9 + 2 * i, 2), 16);
+                            }
                             break;
 
                         default:

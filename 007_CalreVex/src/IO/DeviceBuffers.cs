@@ -20,6 +20,22 @@ namespace CalreVex.IO
         private GCHandle outBufferObj;
 
         /// <summary>
+        /// Pins each buffer that is not null; a null buffer stays unallocated.
+        /// </summary>
+        public DeviceBuffers(Object inBuffer, Object outBuffer)
+            : base(IntPtr.Zero, true)
+        {
+            if (inBuffer != null)
+            {
+                inBufferObj = GCHandle.Alloc(inBuffer, GCHandleType.Pinned);
+            }
+            if (outBuffer != null)
+            {
+                outBufferObj = GCHandle.Alloc(outBuffer, GCHandleType.Pinned);
+            }
+        }
+
+        /// <summary>
         /// Frees the pinned input and output buffers.
         /// </summary>
         protected override Boolean ReleaseHandle()

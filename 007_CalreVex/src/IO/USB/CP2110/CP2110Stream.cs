@@ -477,11 +477,11 @@ namespace CalreVex.IO.USB.CP2110
             {
                 throw new ArgumentException(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1090));
             }
-            if (stopBits > StopBits.Two)
+            if (stopBits > StopBits.Long)
             {
                 throw new ArgumentException(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1158));
             }
-            if (flowControl > FlowControl.On)
+            if (flowControl > FlowControl.Hardware)
             {
                 throw new ArgumentException(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1232));
             }
