@@ -102,7 +102,7 @@ namespace DRAVOLIA.Tests.CalreVex
         }
 
         [Fact]
-        public void ConfiguresTheCP2110()
+        public void SetsAndReadsBackTheCP2110UartConfigurationAndLatch()
         {
             using (var uart = new CP2110Stream(new HidIO(PathOf(Bus.CP2110))))
             {
@@ -126,6 +126,17 @@ namespace DRAVOLIA.Tests.CalreVex
                 Assert.False(lineBreak);
                 Assert.Throws<ArgumentException>(() => uart.TransmitLineBreak(126));
 
+                uart.Reset();
+                uart.GetUartConfiguration(out baudRate, out dataBits, out parity, out stopBits, out flowControl);
+                Assert.Equal(115200u, baudRate);
+            }
+        }
+
+        [Fact]
+        public void CustomizesTheCP2110ThroughItsPinXmlUsbConfigurationStringsAndLocks()
+        {
+            using (var uart = new CP2110Stream(new HidIO(PathOf(Bus.CP2110))))
+            {
                 // The pin configuration goes through its XML form and back into the device.
                 var serializer = new XmlSerializer(typeof(PinConfiguration));
                 var xml = new StringWriter();
@@ -154,11 +165,8 @@ namespace DRAVOLIA.Tests.CalreVex
                 uart.SetProductString(product);
                 Assert.Equal("Silicon Laboratories", uart.GetManufacturerString());
                 Assert.Equal(0x0A, uart.GetVersionInformation().PartNumber);
-                Assert.Equal(LockBits.ProductString1 | LockBits.VendorId, uart.GetLockbits() & (LockBits.ProductString1 | LockBits.VendorId));
-
-                uart.Reset();
-                uart.GetUartConfiguration(out baudRate, out dataBits, out parity, out stopBits, out flowControl);
-                Assert.Equal(115200u, baudRate);
+                uart.SetLockbits(~LockBits.SerialString);
+                Assert.Equal(~LockBits.SerialString, uart.GetLockbits());
             }
         }
 
