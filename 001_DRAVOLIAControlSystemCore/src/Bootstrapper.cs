@@ -163,8 +163,9 @@ namespace DRAVOLIA.ControlSystem.Core
             }
 
             /// <summary>
-            /// Startup phases run in this order: auto-create objects, BeforeShellCreation, then the
-            /// shell is resolved as IStartupPoint and must also be a DependencyObject for the cast.
+            /// Startup phases run in this order: auto-create objects, Init (the application licence
+            /// check and the module discovery), BeforeShellCreation, then the shell is resolved as
+            /// IStartupPoint and must also be a DependencyObject for the cast.
             /// </summary>
             protected override DependencyObject CreateShell()
             {
@@ -173,6 +174,7 @@ namespace DRAVOLIA.ControlSystem.Core
                 // Called here and again after modules load, so objects exported by modules are
                 // created in the second pass.
                 startupProvider.CreateAutoCreateObjects();
+                startupProvider.ExecutePhase(StartupPhase.Init);
                 startupProvider.ExecutePhase(StartupPhase.BeforeShellCreation);
                 var shell = Container.GetExportedValue<IStartupPoint>();
                 return (DependencyObject)shell;

@@ -5,16 +5,18 @@ namespace DRAVOLIA.ControlSystem.Core
 {
     /// <summary>
     /// Reads the program's arguments: --no-modules loads no module, --disable-module NAME leaves
-    /// that module unloaded (repeatable).
+    /// that module unloaded (repeatable), --simulation simulates the machine instead of driving it.
     /// </summary>
     public class StartupArgsProcessor
     {
         public const string NO_MODULES = "--no-modules";
         public const string DISABLE_MODULE = "--disable-module";
+        public const string SIMULATION = "--simulation";
 
         public class Arguments
         {
             public bool NoModules { get; internal set; }
+            public bool Simulation { get; internal set; }
             public List<string> DisabledModules { get; } = new List<string>();
         }
 
@@ -35,6 +37,8 @@ namespace DRAVOLIA.ControlSystem.Core
                     args.NoModules = true;
                 else if (string.Equals(arguments[i], DISABLE_MODULE, StringComparison.OrdinalIgnoreCase) && i + 1 < arguments.Length)
                     args.DisabledModules.Add(arguments[++i]);
+                else if (string.Equals(arguments[i], SIMULATION, StringComparison.OrdinalIgnoreCase))
+                    args.Simulation = true;
                 else
                     return false;
             }

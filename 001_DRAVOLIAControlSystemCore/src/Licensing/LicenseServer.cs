@@ -40,10 +40,10 @@ namespace DRAVOLIA.ControlSystem.Core.Licensing
 		/// <summary>
 		/// Refreshes when due, ignoring server errors, then returns the cached licence.
 		/// </summary>
-		public ModuleLicense GetLicense(string moduleName = CORE_LINCECE_KEY)
+		public ModuleLicense GetLicense(string moduleName = null)
 		{
 			ActualizeLicensesNoThrow();
-			return licenseCache.Get(moduleName);
+			return licenseCache.Get(moduleName ?? CORE_LINCECE_KEY);
 		}
 
 		public void ActualizeLicenses()

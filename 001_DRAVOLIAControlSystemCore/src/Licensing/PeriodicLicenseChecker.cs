@@ -15,6 +15,7 @@ namespace DRAVOLIA.ControlSystem.Core.Licensing
 	/// Rechecks the application licence and every loaded module's licence every 5 minutes, starting
 	/// 5 minutes after construction.
 	/// </summary>
+	[AutoCreate]
 	class PeriodicLicenseChecker
 	{
 		private static readonly TimeSpan initialWait = TimeSpan.FromMinutes(5);

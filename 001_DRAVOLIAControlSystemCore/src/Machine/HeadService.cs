@@ -23,12 +23,20 @@ namespace DRAVOLIA.ControlSystem.Core.Machine
 			this.connection = connection;
 		}
 
+		/// <summary>
+		/// Moves the heads to the axis positions the controller keeps in shared memory. In
+		/// simulation the simulated parts move the heads, so they are left where they are.
+		/// </summary>
 		public void UpdateHeadPosititions()
 		{
+			if(StartupArgsProcessor.Args.Simulation)
+				return;
+
 			SharedMemoryDefinition sharedData = connection.SharedMemory;
 
 			foreach(Head head in machine.Heads)
 			{
+				head.Position = new Vector3(sharedData.x.info.position, sharedData.y.info.position, sharedData.z.info.position);
 			}
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using TG.Communication.Enums;
@@ -181,7 +182,13 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
             if (fieldData.isInShared)
                 SharedMemoryUtil.SetToMemory(memoryType, fieldData.offset, fieldData.fieldInfo.FieldType, value);
             else
-                fieldData.fieldInfo.SetValue(targetObject, value);
+            {
+                // A layout object assigned to a nested field stores its fields through the nested
+                // proxy, which stays in place.
+                var nested = (SharedMemoryProxy)RemotingServices.GetRealProxy(fieldData.fieldInfo.GetValue(targetObject));
+                foreach (var nestedField in nested.fieldData.Values)
+                    nested.SetValue(nestedField.fieldInfo.Name, nestedField.fieldInfo.GetValue(value));
+            }
         }
 
         private IMessage ProxyGetter(IMethodCallMessage mc)

@@ -9,13 +9,15 @@ using UnitsNet;
 namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 {
     /// <summary>
-    /// Only int, long and double can actually be read or written. Any other type, byte included,
-    /// throws KeyNotFoundException.
+    /// Only int, long and double can actually be read or written, enums as their underlying type.
+    /// Any other type, byte included, throws KeyNotFoundException.
     /// </summary>
     public class SharedMemoryUtil
     {
         public static object GetFromMemory(MemoryType memoryType, int offset, Type variableType)
         {
+            if (variableType.IsEnum)
+                return Enum.ToObject(variableType, GetFromMemory(memoryType, offset, variableType.GetEnumUnderlyingType()));
             // The dictionary is rebuilt on every call. The lambdas capture offset and memoryType.
             var dict = new Dictionary<Type, Func<object>>
             {
@@ -28,6 +30,8 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 
         public static void SetToMemory(MemoryType memoryType, int offset, Type variableType, object value)
         {
+            if (variableType.IsEnum)
+                variableType = variableType.GetEnumUnderlyingType();
             var dict = new Dictionary<Type, Action>
             {
                 { typeof(Int32), () => ReadWrite.Write_I32(memoryType, offset, (Int32)value) },

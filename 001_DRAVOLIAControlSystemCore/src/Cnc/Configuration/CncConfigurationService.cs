@@ -64,6 +64,8 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Configuration
                         sectionsToReturn.Add((CncProgramConfigurationSection)config.Sections[sectionName]);
                     }
                 }
+
+                CncConfigurationUtils.SaveCncConfiguration(config);
             }
 
             // When config is null the returned configuration has no file, and Save only clears

@@ -51,6 +51,8 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 				return;
 
 			executor.StartProgram(cncProgram, startConfiguration);
+			ProgramExecution = new CncProgramExecutionState(cncProgram, startConfiguration);
+			SetExecutionState(CncProgramExecutionState.ExecutionState.Executing);
 		}
 
 		public TimeSpan CalculateDuration(CncProgram cncProgram)
@@ -63,6 +65,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 			if(ExecutionState == CncProgramExecutionState.ExecutionState.Idle)
 				return;
 
+			executor.StopProgram();
 			SetExecutionState(CncProgramExecutionState.ExecutionState.Idle);
 		}
 
@@ -71,6 +74,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 			if(ExecutionState != CncProgramExecutionState.ExecutionState.Executing)
 				return;
 
+			executor.PauseProgram();
 			SetExecutionState(CncProgramExecutionState.ExecutionState.Paused);
 		}
 
