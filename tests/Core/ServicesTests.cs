@@ -123,9 +123,14 @@ namespace DRAVOLIA.Tests.Core
             Assert.True(new ModuleConfigurationService(Get<IDatabaseService>()).Modules.Single(m => m.Name == modules[0].ModuleName).Enabled);
             try
             {
-                new StartupArgsProcessor().ProcessArguments(new[] { StartupArgsProcessor.DISABLE_MODULE, modules[2].ModuleName });
                 using (Listen(loads))
+                {
+                    new StartupArgsProcessor().ProcessArguments(new[] { StartupArgsProcessor.NO_MODULES });
                     loader.LoadModules();
+                    Assert.Empty(loads);
+                    new StartupArgsProcessor().ProcessArguments(new[] { StartupArgsProcessor.DISABLE_MODULE, modules[2].ModuleName });
+                    loader.LoadModules();
+                }
             }
             finally
             {

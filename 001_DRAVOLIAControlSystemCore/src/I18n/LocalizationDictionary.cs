@@ -10,13 +10,13 @@ namespace DRAVOLIA.ControlSystem.Core.I18n
     /// </summary>
     public class LocalizationDictionary
     {
-        public ResourceManager ResourceManager { get; }
+        private readonly ResourceManager resourceManager;
         public IReadOnlyList<CultureInfo> AvailableCultures { get; }
         public int Priority { get; }
 
         private LocalizationDictionary(ResourceManager resourceManager, IReadOnlyList<CultureInfo> availableCultures, int priority)
         {
-            ResourceManager = resourceManager;
+            this.resourceManager = resourceManager;
             AvailableCultures = availableCultures;
             Priority = priority;
         }
@@ -26,7 +26,7 @@ namespace DRAVOLIA.ControlSystem.Core.I18n
         /// </summary>
         public object GetObject(string key, CultureInfo culture)
         {
-            return ResourceManager.GetObject(key, culture);
+            return resourceManager.GetObject(key, culture);
         }
 
         public class Builder
