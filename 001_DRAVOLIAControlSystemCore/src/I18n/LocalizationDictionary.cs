@@ -5,22 +5,28 @@ using System.Resources;
 namespace DRAVOLIA.ControlSystem.Core.I18n
 {
     /// <summary>
-    /// A source of localized texts for the localization service: a resource manager, the cultures
-    /// it offers and its priority among the exported dictionaries.
+    /// Localized resources exported for the localization service: the cultures they offer and the
+    /// priority they are asked in, the lowest first.
     /// </summary>
     public class LocalizationDictionary
     {
-        public ResourceManager ResourceManager { get; }
-
+        private readonly ResourceManager resourceManager;
         public IReadOnlyList<CultureInfo> AvailableCultures { get; }
-
         public int Priority { get; }
 
         private LocalizationDictionary(ResourceManager resourceManager, IReadOnlyList<CultureInfo> availableCultures, int priority)
         {
-            ResourceManager = resourceManager;
+            this.resourceManager = resourceManager;
             AvailableCultures = availableCultures;
             Priority = priority;
+        }
+
+        /// <summary>
+        /// Null when the resources hold no such key.
+        /// </summary>
+        public object GetObject(string key, CultureInfo culture)
+        {
+            return resourceManager.GetObject(key, culture);
         }
 
         public class Builder
@@ -28,7 +34,6 @@ namespace DRAVOLIA.ControlSystem.Core.I18n
             private readonly ResourceManager resourceManager;
 
             public CultureInfo[] AvailableCultures { get; set; } = new CultureInfo[0];
-
             public int Priority { get; set; }
 
             public Builder(ResourceManager resourceManager)
@@ -36,7 +41,10 @@ namespace DRAVOLIA.ControlSystem.Core.I18n
                 this.resourceManager = resourceManager;
             }
 
-            public LocalizationDictionary Build() => new LocalizationDictionary(resourceManager, AvailableCultures, Priority);
+            public LocalizationDictionary Build()
+            {
+                return new LocalizationDictionary(resourceManager, AvailableCultures, Priority);
+            }
         }
     }
 }

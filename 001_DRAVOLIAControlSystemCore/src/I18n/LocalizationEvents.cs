@@ -4,7 +4,7 @@ using DRAVOLIA.ControlSystem.Core.Event;
 namespace DRAVOLIA.ControlSystem.Core.I18n
 {
     /// <summary>
-    /// Raised when the localization service's current culture changes.
+    /// Carries the culture the localization service has switched to.
     /// </summary>
     public class CultureChangedEvent : EventBase
     {
@@ -14,5 +14,12 @@ namespace DRAVOLIA.ControlSystem.Core.I18n
         {
             CurrentCulture = currentCulture;
         }
+    }
+
+    /// <summary>
+    /// Localized texts may have changed: the culture switched or dictionaries came or went.
+    /// </summary>
+    public class LocalizationChangedEvent : EventBase
+    {
     }
 }
