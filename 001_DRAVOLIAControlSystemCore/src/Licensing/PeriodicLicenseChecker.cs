@@ -45,7 +45,8 @@ namespace DRAVOLIA.ControlSystem.Core.Licensing
 		}
 
 		/// <summary>
-		/// Only LicenseException is caught; on the first one, periodic checking stops for good.
+		/// Only LicenseException is caught; on the first one, periodic checking stops for good and
+		/// the application is ended.
 		/// </summary>
 		private void CheckLicenses()
 		{
@@ -67,6 +68,7 @@ namespace DRAVOLIA.ControlSystem.Core.Licensing
 		private void OnLicenseFail()
 		{
             checkLicenseTask.Stop();
+            applicationKiller.Kill();
 		}
 	}
 }
