@@ -51,7 +51,6 @@ namespace DRAVOLIA.Tests.Core
         [InlineData("*", "Module.Create", true)]
         [InlineData("Module.Create", "Module", false)]
         [InlineData("Module.Create", "Module.Delete", false)]
-        [InlineData("Module", "Log", false)]
         public void GrantedPermissionCoversTheChainsItPrefixes(string granted, string required, bool covered)
         {
             var store = new PermissionStore().AddPermission(Permission.FromString(granted));

@@ -264,7 +264,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Module [{0}] is of incorrect type.
+        ///   Looks up a localized string similar to Module [{0}] is of incorrect type, expected {1}.
         /// </summary>
         internal static string ModuleWrongType {
             get {
@@ -300,7 +300,7 @@ namespace DRAVOLIA.ControlSystem.Core.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The shared memory is incompatible: {0}.
+        ///   Looks up a localized string similar to The shared memory is incompatible: expected {0}, found {1}.
         /// </summary>
         internal static string SharedMemoryCommunicationVersionMismatch {
             get {
