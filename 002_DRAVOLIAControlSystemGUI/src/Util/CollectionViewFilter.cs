@@ -19,7 +19,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
 
         public FilterDelegate FilterFunc { get; set; }
 
-        public bool DefaultVal { get; set; }
+        public bool DefaultVal { get; set; } = true;
 
         public bool? ObjectNullReturnVal { get; set; }
 
