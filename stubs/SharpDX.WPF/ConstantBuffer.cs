@@ -12,7 +12,6 @@ namespace SharpDX.WPF
     {
         private readonly Device device;
         private readonly int size;
-        private T value;
 
         public Buffer Buffer { get; }
 
@@ -26,10 +25,8 @@ namespace SharpDX.WPF
 
         public T Value
         {
-            get => value;
             set
             {
-                this.value = value;
                 IntPtr data = Marshal.AllocHGlobal(size);
                 try
                 {

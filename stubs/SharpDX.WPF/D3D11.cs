@@ -10,7 +10,7 @@ using Device = SharpDX.Direct3D11.Device;
 
 namespace SharpDX.WPF
 {
-    public class D3D11 : IDisposable
+    public class D3D11
     {
         public Device Device { get; }
 
@@ -55,13 +55,6 @@ namespace SharpDX.WPF
                 MinDepth = 0,
                 MaxDepth = 1,
             });
-        }
-
-        public void Dispose()
-        {
-            RenderTargetView?.Dispose();
-            RenderTarget?.Dispose();
-            Device.Dispose();
         }
     }
 
