@@ -1,28 +1,13 @@
 using DRAVOLIA.Geometry;
-using DRAVOLIA.Util;
 
 namespace DRAVOLIA.WPFUtil
 {
     /// <summary>
     /// Editable, notifying counterpart of <see cref="Vector3"/>; converts to and from it.
     /// </summary>
-    public class Vector3Mutable : NotifyBase
+    public class Vector3Mutable : Vector2Mutable
     {
-        private double x;
-        private double y;
         private double z;
-
-        public double X
-        {
-            get { return x; }
-            set { SetProperty(ref x, value); }
-        }
-
-        public double Y
-        {
-            get { return y; }
-            set { SetProperty(ref y, value); }
-        }
 
         public double Z
         {
@@ -32,10 +17,8 @@ namespace DRAVOLIA.WPFUtil
 
         public Vector3Mutable() { }
 
-        public Vector3Mutable(double x, double y, double z)
+        public Vector3Mutable(double x, double y, double z) : base(x, y)
         {
-            this.x = x;
-            this.y = y;
             this.z = z;
         }
 

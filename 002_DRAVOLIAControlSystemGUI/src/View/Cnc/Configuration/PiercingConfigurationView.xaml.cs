@@ -1,16 +1,16 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
 using DRAVOLIA.ControlSystem.Core;
-using DRAVOLIA.ControlSystem.Core.Cnc;
 using DRAVOLIA.ControlSystem.Core.Modularity;
 
 namespace DRAVOLIA.ControlSystem.GUI.View.Cnc.Configuration
 {
     /// <summary>
-    /// Piercing type and the piercing values of the current program.
+    /// Piercing type and the piercing values of the current program. It edits the view model that
+    /// BasicCncConfigurationView shares, which loads and saves it for both.
     /// </summary>
     [ViewExport(Regions.CNC_CONFIGURATION_PIERCING, "PiercingConfigurationView")]
-    public partial class PiercingConfigurationView : UserControl, ICncConfiguration
+    public partial class PiercingConfigurationView : UserControl
     {
         [Import]
         public BasicCncConfigurationViewModel ViewModel
@@ -24,9 +24,5 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc.Configuration
             ContainerService.SatisfyImportsOnce(this);
             InitializeComponent();
         }
-
-        public void SetCurrentCncProgram(CncProgram program) => ViewModel.Load(program);
-
-        public void PreSave() => ViewModel.Save();
     }
 }
