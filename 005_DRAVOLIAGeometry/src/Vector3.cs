@@ -30,12 +30,13 @@ namespace DRAVOLIA.Geometry
         public override double this[int index] => index == 2 ? Z : base[index];
 
         /// <summary>
-        /// The unit vector pointing from this point to the other one.
+        /// The unit vector pointing from this point to the other one; the zero vector to itself.
         /// </summary>
         public Vector3 DirectionTo(Vector3 other)
         {
             Vector3 delta = other - this;
-            return delta / delta.Length();
+            double length = delta.Length();
+            return length == 0 ? Zero : delta / length;
         }
 
         public Vector3 Cross(Vector3 other)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using DRAVOLIA.ControlSystem.Core.Authorization;
 using DRAVOLIA.ControlSystem.Core.Database;
@@ -36,10 +37,11 @@ namespace DRAVOLIA.Tests.Core
             var user = new User(login, "first");
             user.PermissionStore.AddPermission(new Permission(CorePermissions.PERM_MODULE));
 
+            Assert.Throws<InvalidDataException>(() => users.AddUser(new User("admin", "refused")));
             users.AddUser(user);
             users.UpdateUser(user, "second");
             var stored = Reloaded();
-            Assert.Contains(stored.Users, u => u.Login == "admin");
+            Assert.Single(stored.Users, u => u.Login == "admin");
             Assert.Null(stored.Authenticate(login, "first"));
             Assert.True(stored.Authenticate(login, "second").PermissionStore.HasPermission(new PermissionDefinition(CorePermissions.PERM_MODULE)));
             users.DeleteUser(user);

@@ -10,6 +10,7 @@ using DRAVOLIA.ControlSystem.Core.Machine;
 using DRAVOLIA.ControlSystem.Core.Machine.Cnc;
 using DRAVOLIA.ControlSystem.Core.Machine.Command;
 using DRAVOLIA.ControlSystem.Core.Machine.StartConfig;
+using Connection = DRAVOLIA.ControlSystem.Core.SharedMemory.Connection;
 using DRAVOLIA.Geometry;
 using TG.CNC;
 using Angle = DRAVOLIA.Geometry.Angle;
@@ -56,13 +57,15 @@ namespace DRAVOLIA.Tests.Core
             var error = Assert.Throws<CncParseException>(() => Get<ICncLoader>().LoadCncProgram(path, "Cnc886"));
             Assert.Equal(path, error.FileName);
             Assert.Equal(2, error.LineNumber);
+            Assert.Contains("on line 3", error.Message);
         }
 
         [Fact]
         public void CommandsStartPauseContinueAndStopTheProgramOnTheController()
         {
-            var program = Load("N1 G00 X0 Y0", "N2 G01 X100 Y0");
+            var program = Load("N1 G00 X0 Y0", "N2 G01 X100 Y0", "N3 G02 X100 Y0 RC25");
             Get<CncProgramService>().SetCncProgram(program);
+            Get<ICurrentStartConfigurationService>().Current = new StartConfiguration(new Vector3(100, 200, 0), Angle.FromDeg(30));
             var commands = Get<CommandExecutor>();
             var states = new List<ExecutionState>();
             var listener = new DelegateEventListener<CncExecutionStateChangedEvent>(Get<IEventDispatcher>(), e => states.Add(e.ProgramExecution.CurrentState));
@@ -70,15 +73,20 @@ namespace DRAVOLIA.Tests.Core
             commands.ExecuteCommand(new StartCommand());
             Assert.True(ToolChainCore.GetCoreState(0).Running);
             Assert.Equal(MachineState.CncProgram, Get<Machine>().CurrentState);
-            Assert.Equal(TimeSpan.FromMinutes(100 / SPEED_MM_MIN), Get<ICncExecutor>().CalculateDuration(program));
+            Assert.Contains("N3 X100 Y0 Z0 G02 R25", ToolChainCore.GetCoreState(0).Program);
+            var start = Get<Connection>().SharedMemory.startConfiguration;
+            Assert.Equal(new[] { 100d, 200, 30 }, new[] { start.x, start.y, start.rotDeg });
             commands.ExecuteCommand(new PauseCommand());
+            Assert.Equal(0, ToolChainCore.GetCoreState(0).RelFeed);
             commands.ExecuteCommand(new ContinueCommand());
+            Assert.Equal(SPEED_MM_MIN, ToolChainCore.GetCoreState(0).RelFeed);
             commands.ExecuteCommand(new StopCommand());
             listener.Dispose();
 
             Assert.False(ToolChainCore.GetCoreState(0).Running);
             Assert.Equal("Executing Paused Executing Idle", string.Join(" ", states));
             Assert.Equal(MachineState.Idle, Get<Machine>().CurrentState);
+            Assert.Equal(TimeSpan.FromMinutes(1000 / SPEED_MM_MIN), Get<ICncExecutor>().CalculateDuration(Load("N1 G01 X0 Y1000")));
         }
 
         [Fact]
@@ -96,6 +104,10 @@ namespace DRAVOLIA.Tests.Core
 
             Assert.True(machine.Heads[0].Position.DistanceTo(new Vector3(15, 25, 0)) < 1e-9);
             Assert.True(simulation.ProgramExecution.TimeElapsed >= TimeSpan.FromMinutes(length / SPEED_MM_MIN) - TimeSpan.FromMilliseconds(50));
+            // The first target is where the head stands now.
+            simulation.ExecuteCncProgram(program, new StartConfiguration(new Vector3(5, 25, 0), Angle.Zero));
+            WaitUntil(() => machine.CurrentState == MachineState.Idle);
+            Assert.True(machine.Heads[0].Position.DistanceTo(new Vector3(15, 45, 0)) < 1e-9);
         }
 
         internal static string Write(params string[] lines)

@@ -19,12 +19,13 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 		}
 
 		/// <summary>
-		/// Built on every read from FileName and LineNumber; LineNumber is -1 when it is not known.
+		/// Built on every read from FileName and LineNumber; LineNumber counts from 0 and is -1 when
+		/// it is not known, the message counts lines from 1.
 		/// </summary>
 		public override string Message {
 			get {
 				string file = FileName ?? "[Unknown]";
-				string m = string.Format(Messages.ParseException, file, LineNumber);
+				string m = string.Format(Messages.ParseException, file, LineNumber + 1);
 				if (innerMessage != null) m += " " + string.Format(Resources.Cause) + ": " + innerMessage;
 				return m;
 			}

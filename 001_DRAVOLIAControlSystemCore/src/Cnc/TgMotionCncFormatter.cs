@@ -90,8 +90,8 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 		class CircularMoveFormatter : FormatterBase<CircularMoveCommand> {
 
 			protected override string FormatCncInternal(CircularMoveCommand cmd, string currString) {
-				// Counter-clockwise writes G03 and clockwise writes G02.
-				return $"{currString} G0{(cmd.Direction == Angle.Direction.Ccw ? 3 : 2)}";
+				// Counter-clockwise writes G03 and clockwise writes G02, followed by the radius.
+				return $"{currString} G0{(cmd.Direction == Angle.Direction.Ccw ? 3 : 2)} R{cmd.Radius}";
 			}
 		}
 

@@ -48,9 +48,7 @@ namespace DRAVOLIA.ControlSystem.Core.Database {
 			// The dirty view is set before saving so Validate sees the new entities alongside the
 			// existing ones.
 			EntitiesDirty = Entities.Concat( entityRange ).ToList();
-			SaveEntityChanges();
-			// Detaching after the save keeps the context from holding stale tracked instances.
-			Detach( entityRange );
+			SaveAndDetach( entityRange );
 			// Added to the visible list only after a successful save; a failed Validate or
 			// SaveChanges leaves it unchanged.
 			entityRange.ForEach( e => entities.Add( e ) );
@@ -68,8 +66,7 @@ namespace DRAVOLIA.ControlSystem.Core.Database {
 			entityRange.ForEach( e => dirty.Remove( e ) );
 			EntitiesDirty = dirty;
 			
-			SaveEntityChanges();
-			Detach( entityRange );
+			SaveAndDetach( entityRange );
 			
 			entityRange.ForEach( e => entities.Remove( e ) );
 		}
@@ -82,8 +79,7 @@ namespace DRAVOLIA.ControlSystem.Core.Database {
 			// Marks every property modified, so all columns are written, not just changed ones.
 			entityRange.Select( e => DbContext.Entry( e ) ).ForEach( e => e.State = EntityState.Modified );
 			EntitiesDirty = Entities;
-			SaveEntityChanges();
-			Detach( entityRange );
+			SaveAndDetach( entityRange );
 		}
 
 		protected virtual void SaveEntityChanges() {
@@ -99,6 +95,18 @@ namespace DRAVOLIA.ControlSystem.Core.Database {
 		/// Override to check EntitiesDirty; throwing here aborts the save.
 		/// </summary>
 		protected virtual void Validate() { }
+
+		/// <summary>
+		/// Detaches the entities whether the save succeeds or throws, so the context holds no stale
+		/// instances and a refused change is not written by a later save.
+		/// </summary>
+		private void SaveAndDetach( IEnumerable<TEntity> entityRange ) {
+			try {
+				SaveEntityChanges();
+			} finally {
+				Detach( entityRange );
+			}
+		}
 
 		private void Detach( IEnumerable<TEntity> entityRange ) {
 			entityRange.Select( e => DbContext.Entry( e ) ).ForEach( e => e.State = EntityState.Detached );

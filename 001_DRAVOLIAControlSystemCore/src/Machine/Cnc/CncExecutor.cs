@@ -32,13 +32,13 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 		private readonly CncExecutorInternal executor;
 
 		[ImportingConstructor]
-		public CncExecutor(Machine machine, IEventDispatcher eventDispatcher, ICncFormatter cncFormatter)
+		public CncExecutor(Machine machine, IEventDispatcher eventDispatcher, ICncFormatter cncFormatter, SharedMemory.Connection connection)
 		{
 			this.machine = machine;
 			this.eventDispatcher = eventDispatcher;
 			// Changing the current program discards the previous execution state.
 			programChangedListener = new DelegateEventListener<CurrentCncProgramChangedEvent>(eventDispatcher, _ => ProgramExecution = null);
-			executor = new CncExecutorInternal(cncFormatter);
+			executor = new CncExecutorInternal(cncFormatter, connection);
 		}
 
 		public void ExecuteCncProgram(CncProgram cncProgram, StartConfiguration startConfiguration)
@@ -83,6 +83,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 			if(ExecutionState != CncProgramExecutionState.ExecutionState.Paused)
 				return;
 
+			executor.ContinueProgram(ProgramExecution.CncProgram);
 			SetExecutionState(CncProgramExecutionState.ExecutionState.Executing);
 		}
 

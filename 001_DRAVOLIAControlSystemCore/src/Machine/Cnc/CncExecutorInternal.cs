@@ -13,14 +13,17 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 	/// </summary>
 	internal class CncExecutorInternal
 	{
-		public CncExecutorInternal(ICncFormatter cncFormatter)
+		public CncExecutorInternal(ICncFormatter cncFormatter, SharedMemory.Connection connection)
 		{
 			this.cncFormatter = cncFormatter;
+			this.connection = connection;
 		}
 
 		private const int CORE = 0;
 
 		protected readonly ICncFormatter cncFormatter;
+
+		private readonly SharedMemory.Connection connection;
 
 		public void StartProgram(CncProgram program, StartConfiguration startConfig)
 		{
@@ -32,20 +35,34 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 			GKodParametry gCodeParameters = new GKodParametry();
 			ToolChainCore_SetGCodeParameters(CORE, ref gCodeParameters);
 
-			StringBuilder sb = new StringBuilder();
-			// The program definition is formatted into text, which is then compiled from memory
-			// under the program name.
-			cncFormatter.Format(program.Definition, new StringWriter(sb));
-			
-			ToolChainCore_CompileFromMemory(CORE, program.Name, sb.ToString());
+			Compile(program);
+			// Assigning a new object stores the start point into shared memory.
+			connection.SharedMemory.startConfiguration = new SharedMemory.StartConfiguration
+			{
+				x = startConfig.Location.X,
+				y = startConfig.Location.Y,
+				z = startConfig.Location.Z,
+				rotDeg = startConfig.Rotation.Degrees
+			};
 			ToolChainCore_GCodePrefixPostfix(CORE, "", "");
 			// The feed is given to the core in millimetres per minute.
 			ToolChainCore_SetRelFeed(CORE, program.Config.BasicConfiguration.Speed.MillimetersPerMinutes);
 			ToolChainCore_StartCNC(CORE, 0);
 		}
 
+		private void Compile(CncProgram program)
+		{
+			StringBuilder sb = new StringBuilder();
+			// The program definition is formatted into text, which is then compiled from memory
+			// under the program name.
+			cncFormatter.Format(program.Definition, new StringWriter(sb));
+			
+			ToolChainCore_CompileFromMemory(CORE, program.Name, sb.ToString());
+		}
+
 		public TimeSpan CalculateDuration(CncProgram program)
 		{
+			Compile(program);
 			return CncManipulation.CalculateDuration(CORE, 0);
 		}
 
@@ -54,8 +71,17 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 			ToolChainCore_StopCNC(CORE);
 		}
 
+		/// <summary>
+		/// Pausing holds the feed; continuing gives back the program's feed.
+		/// </summary>
 		public void PauseProgram()
 		{
+			ToolChainCore_SetRelFeed(CORE, 0);
+		}
+
+		public void ContinueProgram(CncProgram program)
+		{
+			ToolChainCore_SetRelFeed(CORE, program.Config.BasicConfiguration.Speed.MillimetersPerMinutes);
 		}
 	}
 }

@@ -239,7 +239,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 
 					machine.Heads[0].Position += headPos.DirectionTo(targetPos) * speed;
 					// Fraction of the command done so far, from 0 to 1. If the head already stands
-					// on the target, this is 0/0 and gives NaN.
+					// on the target, this is 0/0 (NaN) and the command ends below at once.
 					currCommandPart = initialPos.DistanceTo(HeadPos) / initialPos.DistanceTo(targetPos);
 				} else if (command is Commands.CircularMoveCommand) {
 					var cmd = (Commands.CircularMoveCommand)command;
