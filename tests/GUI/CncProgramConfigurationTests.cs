@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DRAVOLIA.ControlSystem.Core.Cnc;
 using DRAVOLIA.ControlSystem.Core.Machine;
 using DRAVOLIA.ControlSystem.Core.Material;
@@ -46,6 +47,16 @@ namespace DRAVOLIA.Tests.GUI
             viewModel.Speed = 1234;
             viewModel.Save();
             Assert.Equal(1234, program.Config.BasicConfiguration.Speed.MillimetersPerMinutes, 6);
+
+            // Opening the view clears and restores the material: the stored machinability stays.
+            viewModel.Machinability = 30;
+            viewModel.Save();
+            viewModel.Material = null;
+            viewModel.Material = materialName;
+            Assert.Equal(30, viewModel.Machinability);
+            var other = viewModel.Materials.First(m => m.Name != materialName);
+            viewModel.Material = other.Name;
+            Assert.Equal(other.Machinability, viewModel.Machinability);
         }
     }
 }

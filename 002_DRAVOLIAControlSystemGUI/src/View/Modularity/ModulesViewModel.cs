@@ -80,7 +80,8 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Modularity
 
                 License = license;
 
-                SetAvailability = new SimpleCommand(SetAvailabilityAction);
+                // The core's placeholder is in no table: its box does not act.
+                SetAvailability = new TriggerCommand(SetAvailabilityAction, _ => module.Name != null);
             }
 
             private void LoadDataFromModule()

@@ -41,7 +41,8 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc.Configuration
         };
 
         /// <summary>
-        /// Choosing a known material takes over its machinability.
+        /// Choosing another known material than the program's takes over its machinability; the
+        /// program's own material keeps the stored one.
         /// </summary>
         public string Material
         {
@@ -49,8 +50,11 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc.Configuration
             set
             {
                 if (!Set(value)) return;
+                var section = configuration?.BasicConfiguration;
                 var material = Materials.FirstOrDefault(m => m.Name == value);
-                if (material != null)
+                if (section != null && value == section.Material)
+                    Machinability = section.Machinability;
+                else if (material != null)
                     Machinability = material.Machinability;
             }
         }
