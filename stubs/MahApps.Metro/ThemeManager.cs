@@ -85,10 +85,6 @@ namespace MahApps.Metro
 
         public static void ChangeAppStyle(Application app, Accent newAccent, AppTheme newTheme)
         {
-            if (app == null) throw new ArgumentNullException(nameof(app));
-            if (newAccent == null) throw new ArgumentNullException(nameof(newAccent));
-            if (newTheme == null) throw new ArgumentNullException(nameof(newTheme));
-
             foreach (var resources in new[] { newAccent.Resources, newTheme.Resources })
                 foreach (var key in resources.Keys)
                     app.Resources[key] = resources[key];

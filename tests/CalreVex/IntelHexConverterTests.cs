@@ -92,6 +92,10 @@ namespace DRAVOLIA.Tests.CalreVex
                 Assert.Throws<ConverterException>(() => IntelHexConverter.ToBinary(hex, new MemoryStream()));
             }
 
+            WriteHex(":00000006FA", ":00000001FF");
+            Assert.Equal("Unsupported Record Type", Assert.Throws<ConverterException>(() =>
+                IntelHexConverter.ToBinary(new StringReader(File.ReadAllText(hexFile)), Region(0x1000, 0x100))).Message);
+
             WriteHex("021000000102EB");
             Assert.Throws<ConverterException>(() =>
                 IntelHexConverter.ToBinary(new StringReader(File.ReadAllText(hexFile)), Region(0x1000, 0x100)));

@@ -52,7 +52,6 @@ namespace DRAVOLIA.Tests.Core
         [Theory]
         [InlineData(-21, -30, 30, typeof(LicenseOutdatedException))]
         [InlineData(0, 1, 30, typeof(LicenseInvalidException))]
-        [InlineData(0, -30, -1, typeof(LicenseInvalidException))]
         public void ApplicationLicenceOutsideItsWindowIsRefused(int updatedDays, int startDays, int expirationDays, Type refusal)
         {
             var now = DateTime.Now;

@@ -105,7 +105,7 @@ namespace CalreVex.Converters
                         default:
                             var ConvExceptionRecode = new ConverterException("Unsupported Record Type", null);
                             ConvExceptionRecode.Data.Add("curLine: ", curLine);
-                            break;
+                            throw ConvExceptionRecode;
                     }
 
                     checkSum += Convert.ToByte(curLine.Substring(9 + 2 * byteCount, 2), 16);
@@ -208,7 +208,7 @@ namespace CalreVex.Converters
                         default:
                             var ConvExceptionRecode = new ConverterException("Unsupported Record Type", null);
                             ConvExceptionRecode.Data.Add("curLine: ", curLine);
-                            break;
+                            throw ConvExceptionRecode;
                     }
 
                     checkSum += Convert.ToByte(curLine.Substring(9 + 2 * byteCount, 2), 16);
@@ -300,7 +300,7 @@ namespace CalreVex.Converters
                         default:
                             var ConvExceptionRecode = new ConverterException("Unsupported Record Type", null);
                             ConvExceptionRecode.Data.Add("curLine: ", curLine);
-                            break;
+                            throw ConvExceptionRecode;
                     }
 
                     checkSum += Convert.ToByte(curLine.Substring(9 + 2 * byteCount, 2), 16);
