@@ -69,8 +69,11 @@ namespace DRAVOLIA.Tests.Core
             var commands = Get<CommandExecutor>();
             var states = new List<ExecutionState>();
             var listener = new DelegateEventListener<CncExecutionStateChangedEvent>(Get<IEventDispatcher>(), e => states.Add(e.ProgramExecution.CurrentState));
+            var duration = Get<ICncExecutor>().CalculateDuration(program);
+            Assert.NotEqual(TimeSpan.Zero, duration);
 
             commands.ExecuteCommand(new StartCommand());
+            Assert.Equal(duration, Get<ICncExecutor>().CalculateDuration(program));
             Assert.True(ToolChainCore.GetCoreState(0).Running);
             Assert.Equal(MachineState.CncProgram, Get<Machine>().CurrentState);
             Assert.Contains("N3 X100 Y0 Z0 G02 R25", ToolChainCore.GetCoreState(0).Program);

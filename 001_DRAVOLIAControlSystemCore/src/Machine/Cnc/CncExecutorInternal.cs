@@ -63,6 +63,8 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 		public TimeSpan CalculateDuration(CncProgram program)
 		{
 			Compile(program);
+			// The core times the compiled program at the feed it holds: give it the program's own.
+			ContinueProgram(program);
 			return CncManipulation.CalculateDuration(CORE, 0);
 		}
 
