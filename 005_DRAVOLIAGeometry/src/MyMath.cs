@@ -86,9 +86,9 @@ namespace DRAVOLIA.Geometry
             // Inverts the sagitta formula, giving cos(angle) = 1 - 4e/r + 2e^2/r^2 = (r - 2e)^2 /
             // r^2 - 2e^2/r^2 + ... ; for r = 1, e = 0.03 the value is 0.8818.
             double n = (2*Sqr(me) - 4*me*r + Sqr(r))/Sqr(r);
-            // Acos is NaN when the value leaves -1 to 1, which happens for a max error large
-            // compared to the radius.
-            Angle retVal = Angle.FromRad(Math.Acos(n));
+            // From a max error of the radius on, any step up to half a turn keeps within it; the
+            // value above would leave -1 to 1 there (Acos NaN once the radius is below half the error).
+            Angle retVal = me >= r ? Angle.Half : Angle.FromRad(Math.Acos(n));
             return retVal;
         }
 

@@ -36,6 +36,12 @@ namespace DRAVOLIA.Tests.Geometry
             Assert.True(points.Last().Equals(end, 1e-6));
             // counterclockwise from (100,0) to (100,50) around (100,25) passes x > 100
             Assert.True(points[points.Count / 2].X > 100);
+
+            // a circle whose radius is below the allowed error still comes out as points on it
+            var small = new Circle(new Vector2(1, 1), 0.01);
+            var outline = linearizer.LinearizeCircle(small);
+            Assert.True(outline.Count > 2);
+            Assert.All(outline, p => Assert.Equal(0.01, small.Center.DistanceTo(p), 9));
         }
 
         [Fact]
