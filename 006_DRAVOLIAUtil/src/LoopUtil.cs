@@ -66,14 +66,12 @@ namespace DRAVOLIA.Util {
 			}
 
 			/// <summary>
-			/// Picks the inclusive comparison from the bounds, not from the direction, so DownTo
-			/// with from &lt; to still compares upward.
+			/// Extends the loop's own comparison to 'to', so a loop that counts away from 'to'
+			/// still never runs.
 			/// </summary>
 			public BasicLoop Including() {
-				if( from <= to )
-					comparer = i => i <= to;
-				else
-					comparer = i => i >= to;
+				var exclusive = comparer;
+				comparer = i => exclusive( i ) || i == to;
 				return this;
 			}
 

@@ -76,6 +76,8 @@ namespace DRAVOLIA.Util.Time {
 		public void Cancel() => Stop();
 
 		public void Pause() {
+			if( periodicTask == null )
+				return;
 			// Stop raises OnStop first, then the state becomes Paused even if nothing was running.
 			Stop();
 			State = ExecutionState.Paused;
