@@ -83,6 +83,8 @@ namespace DRAVOLIA.Tests.Core
             Assert.Equal(0, ToolChainCore.GetCoreState(0).RelFeed);
             commands.ExecuteCommand(new ContinueCommand());
             Assert.Equal(SPEED_MM_MIN, ToolChainCore.GetCoreState(0).RelFeed);
+            // a program set current while one runs leaves the running one to be stopped
+            Get<CncProgramService>().SetCncProgram(program);
             commands.ExecuteCommand(new StopCommand());
             listener.Dispose();
 
@@ -111,6 +113,10 @@ namespace DRAVOLIA.Tests.Core
             simulation.ExecuteCncProgram(program, new StartConfiguration(new Vector3(5, 25, 0), Angle.Zero));
             WaitUntil(() => machine.CurrentState == MachineState.Idle);
             Assert.True(machine.Heads[0].Position.DistanceTo(new Vector3(15, 45, 0)) < 1e-9);
+            simulation.ExecuteCncProgram(program, start);
+            Get<CncProgramService>().SetCncProgram(program);
+            simulation.Stop();
+            Assert.Equal(MachineState.Idle, machine.CurrentState);
         }
 
         internal static string Write(params string[] lines)

@@ -1,4 +1,5 @@
 using System.Linq;
+using DRAVOLIA.ControlSystem.Core.Diagnostics;
 using DRAVOLIA.ControlSystem.Core.Event;
 using DRAVOLIA.ControlSystem.Core.Lifecycle;
 using DRAVOLIA.ControlSystem.Core.Logging;
@@ -99,6 +100,12 @@ namespace DRAVOLIA.Tests.Core
             Assert.True(busy.CancelRequested);
             Assert.False(idle.CancelRequested);
             Assert.Equal(Severity.Warning, Messages.Last().Severity);
+        }
+
+        [Fact]
+        public void HeadSpeedRightAfterTheStartIsZero()
+        {
+            Assert.Equal(0, new DiagnosticsService(Get<Machine>()).HeadSpeed().MillimetersPerSecond);
         }
 
         private static int Int(int offset)

@@ -54,7 +54,6 @@ namespace DRAVOLIA.ControlSystem.Core.Authorization
             applicationPermissions.AddPermissionDefinition(new PermissionDefinition(PERM_CONFIGURATION, "Settings"));
 
             // User Management
-            applicationPermissions.AddPermissionDefinition(new PermissionDefinition(PERM_CONFIGURATION));
             applicationPermissions.AddPermissionDefinition(new PermissionDefinition(PERM_USER_MANAGEMENT));
 
             // Material

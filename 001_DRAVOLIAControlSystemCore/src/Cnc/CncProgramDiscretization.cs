@@ -87,8 +87,8 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 				nextCommandId = currCommandId + dist;
 
 				foreach (var pt in points) {
-					// Arc points are 2D; Z is set to 0 rather than the start or target height.
-					Move(new Vector3(pt, 0D), MoveType.Cut);
+					// Arc points are 2D; Z is kept from the current position.
+					Move(new Vector3(pt, currPos.Z), MoveType.Cut);
 					currCommandId = nextCommandId;
 					nextCommandId += dist;
 				}

@@ -54,6 +54,8 @@ namespace DRAVOLIA.ControlSystem.Core.Database {
 		protected override void Dispose( bool disposing ) {
 			if ( !disposing ) return;
 			Entities?.ForEach( e => e.PropertyChanged -= EntityOnPropertyChanged );
+			if ( Entities != null )
+				((INotifyCollectionChanged) Entities).CollectionChanged -= EntityCollectionOnCollectionChanged;
 			Entities = null;
 			// Clears subscribers so no event is raised after disposal.
 			EntityChanged = null;

@@ -21,8 +21,8 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics
         private readonly TimeSpan TICK_INTERVAL = TimeSpan.FromMilliseconds(33.333333333333336);
 
         /// <summary>
-        /// Sized for 64000 samples, a little over 35 minutes at 30 per second. Nothing is ever
-        /// removed, so the list keeps growing after that.
+        /// Sized for 64000 samples, a little over 35 minutes at 30 per second; once full, the older
+        /// half is removed. Locked by its users, as samples are added on the task's thread.
         /// </summary>
         protected readonly List<Tuple<DateTime, Vector3>> positions = new List<Tuple<DateTime, Vector3>>(64000);
 
@@ -41,7 +41,12 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics
 
         private void Tick()
         {
-            positions.Add(new Tuple<DateTime, Vector3>(DateTime.Now, machine.Heads[0].Position));
+            lock (positions)
+            {
+                if (positions.Count == positions.Capacity)
+                    positions.RemoveRange(0, positions.Count / 2);
+                positions.Add(new Tuple<DateTime, Vector3>(DateTime.Now, machine.Heads[0].Position));
+            }
         }
 
         private double CalcualteSpeedForIndex(int index)
@@ -60,19 +65,23 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics
         /// </summary>
         public Speed HeadSpeed()
         {
-            var count = positions.Count;
-            // With fewer than two samples this is zero or negative, and Average on an empty array
-            // throws.
-            var itemsToCount = Math.Min(10, count - 1);
-            var speeds = new double[itemsToCount];
-            var startIndex = count - itemsToCount - 1;
-
-            for (var i = 0; i < itemsToCount; i++)
+            lock (positions)
             {
-                speeds[i] = CalcualteSpeedForIndex(startIndex + i);
-            }
+                var count = positions.Count;
+                // With fewer than two samples there is no interval yet, and the speed is zero.
+                if (count < 2)
+                    return Speed.FromMillimetersPerSecond(0);
+                var itemsToCount = Math.Min(10, count - 1);
+                var speeds = new double[itemsToCount];
+                var startIndex = count - itemsToCount - 1;
 
-            return Speed.FromMillimetersPerSecond(speeds.Average());
+                for (var i = 0; i < itemsToCount; i++)
+                {
+                    speeds[i] = CalcualteSpeedForIndex(startIndex + i);
+                }
+
+                return Speed.FromMillimetersPerSecond(speeds.Average());
+            }
         }
     }
 }

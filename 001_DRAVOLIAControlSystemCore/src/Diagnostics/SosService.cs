@@ -28,15 +28,16 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics {
 			LoggingUtils.Log(new LogEntry(Severity.Warning, LogSource.Application(), "Creating SOS package"));
 			var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 			var sosRootDirectory = Directory.CreateDirectory(Path.Combine(baseDirectory, SOS_FOLDER));
-			// Dots instead of colons keep the name valid as a Windows folder name.
-			var dateTimeFolderName = DateTime.Now.ToString("yyyy-MM-dd HH.mm.ss");
+			// Dots instead of colons keep the name valid as a Windows folder name; the milliseconds
+			// keep two packages of the same second apart.
+			var dateTimeFolderName = DateTime.Now.ToString("yyyy-MM-dd HH.mm.ss.fff");
 			var sosDir = Directory.CreateDirectory(Path.Combine(sosRootDirectory.FullName, dateTimeFolderName));
 			FillSosDir(baseDirectory, sosDir.FullName);
 			// Must come after FillSosDir and before zipping, or listener files would be missing
 			// from the archive.
 			eventDispatcher.DispatchEvent(new SosPackageCreatingEvent(sosDir));
 			var destinationArchiveFileName = Path.Combine(sosRootDirectory.FullName, sosDir.Name) + ".zip";
-			// Throws if a zip of the same second already exists.
+			// Throws if a zip of the same millisecond already exists.
 			ZipFile.CreateFromDirectory(sosDir.FullName, destinationArchiveFileName);
 			Directory.Delete(sosDir.FullName, true);
 			return new FileInfo(destinationArchiveFileName);

@@ -84,7 +84,9 @@ namespace DRAVOLIA.ControlSystem.Core.Event {
 
 		public void PrintListeners() {
 			StringBuilder sb = new StringBuilder();
-			foreach ( Type t in listeners.Keys ) {
+			// Over a copy of the keys, as gathering a type's listeners adds its base types.
+			lock ( listeners )
+			foreach ( Type t in listeners.Keys.ToList() ) {
 				sb.Append( $"{t.FullName}:\n" );
 				IList<object> listeners = GetListenersForEventTypeInheriting( t );
 				foreach ( object listener in listeners ) {

@@ -22,16 +22,18 @@ namespace DRAVOLIA.ControlSystem.Core.Security
         {
             // Changing the iteration count or hash length makes every stored password fail
             // verification.
-            var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 666);
-            byte[] hash = pbkdf2.GetBytes(PASS_HASH_BYTES);
-            return hash;
+            using (var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 666))
+            {
+                byte[] hash = pbkdf2.GetBytes(PASS_HASH_BYTES);
+                return hash;
+            }
         }
 
         public string GeneratePassword(string password)
         {
             var salt = new byte[SALT_BYTES];
-            var rng = new RNGCryptoServiceProvider();
-            rng.GetBytes(salt);
+            using (var rng = new RNGCryptoServiceProvider())
+                rng.GetBytes(salt);
 
             var hash = GeneratePasswordHash(salt, password);
 

@@ -60,9 +60,13 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 
             deviceType = default(DeviceType);
             mem = default(ConnectedMemoryType);
-            // This result is not checked, so the device and memory type can stay at their
-            // defaults.
             var result3 = TG.Communication.Connection.Get_Connections_Info(ref deviceType, ref mem);
+            if (result3 != Result.Succeeded)
+                ThrowConnectionError(Messages.SharedMemoryConnectionError, new Dictionary<string, object>
+                {
+                    {"Method", "Get_Connections_Info" },
+                    {"Result", result3 },
+                });
         }
         
         private void ThrowConnectionError(string msg, object detail = null)
@@ -95,7 +99,7 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 
         /// <summary>
         /// Writes the PLC path into LIBRARY memory, then sets the flag at 1320. The path has to be
-        /// written before the flag is raised. The results are not checked.
+        /// written before the flag is raised, which it is not when the path can't be written.
         /// </summary>
         internal void LoadPlc(string plcLocation)
         {
@@ -105,6 +109,12 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
                 Description: string.Format(Messages.PlcLoading, plcLocation)
             ));
             var writeLocation = ReadWrite.Write_WString(MemoryType.LIBRARY, 296, plcLocation);
+            if (writeLocation != Result.Succeeded)
+                ThrowConnectionError(Messages.SharedMemoryConnectionError, new Dictionary<string, object>
+                {
+                    {"Method", "Write_WString" },
+                    {"Result", writeLocation },
+                });
             var raiseFlag = ReadWrite.Write_I32(MemoryType.LIBRARY, 1320, 1);
         }
 

@@ -36,8 +36,11 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc
 		{
 			this.machine = machine;
 			this.eventDispatcher = eventDispatcher;
-			// Changing the current program discards the previous execution state.
-			programChangedListener = new DelegateEventListener<CurrentCncProgramChangedEvent>(eventDispatcher, _ => ProgramExecution = null);
+			// Changing the current program discards the previous execution state once it is idle; a
+			// running or paused one is kept to be stopped.
+			programChangedListener = new DelegateEventListener<CurrentCncProgramChangedEvent>(eventDispatcher, _ => {
+				if(ExecutionState == CncProgramExecutionState.ExecutionState.Idle) ProgramExecution = null;
+			});
 			executor = new CncExecutorInternal(cncFormatter, connection);
 		}
 

@@ -34,8 +34,8 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 		protected readonly IEventDispatcher eventDispatcher;
 
 		/// <summary>
-		/// Clears ProgramExecution whenever the current program changes, so a stale execution state
-		/// is not reported for a different program.
+		/// Clears an idle ProgramExecution whenever the current program changes, so a stale execution
+		/// state is not reported for a different program; a running or paused one is kept to be stopped.
 		/// </summary>
 		private DelegateEventListener<CurrentCncProgramChangedEvent> programChangedListener;
 
@@ -61,7 +61,9 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 			this.machine = machine;
 			this.eventDispatcher = eventDispatcher;
 
-			programChangedListener = new DelegateEventListener<CurrentCncProgramChangedEvent>(eventDispatcher, e => ProgramExecution = null);
+			programChangedListener = new DelegateEventListener<CurrentCncProgramChangedEvent>(eventDispatcher, e => {
+				if (ExecutionState == CncProgramExecutionState.ExecutionState.Idle) ProgramExecution = null;
+			});
 		}
 
 		/// <summary>
@@ -85,11 +87,12 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 			ProgramExecution = new CncProgramExecutionState(cncProgram, startConfiguration);
 			SetExecutionState(CncProgramExecutionState.ExecutionState.Executing);
 			// The task calls NextCommand in its constructor, so if the program has no commands
-			// OnFinish runs here and the state returns to Idle before the executor is started.
+			// OnFinish runs here and the state returns to Idle, and the executor is not started.
 			var task = new MoveTask(machine, cncProgram.Config.BasicConfiguration.Speed, cncProgram, startConfiguration, OnFinish, ProgramExecution);
 			periodicTask = new PeriodicTaskExecutor(task, TimeSpan.FromMilliseconds(TICK_MS));
 
-			periodicTask.Run();
+			if (ExecutionState != CncProgramExecutionState.ExecutionState.Idle)
+				periodicTask.Run();
 		}
 
 		public TimeSpan CalculateDuration(CncProgram cncProgram) {
@@ -238,9 +241,10 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 					}
 
 					machine.Heads[0].Position += headPos.DirectionTo(targetPos) * speed;
-					// Fraction of the command done so far, from 0 to 1. If the head already stands
-					// on the target, this is 0/0 (NaN) and the command ends below at once.
-					currCommandPart = initialPos.DistanceTo(HeadPos) / initialPos.DistanceTo(targetPos);
+					// Fraction of the command done so far, from 0 to 1. If the command started on
+					// its target, it is done at once and ends below.
+					double commandLength = initialPos.DistanceTo(targetPos);
+					currCommandPart = DoubleComparer.IsZero(commandLength) ? 1 : initialPos.DistanceTo(HeadPos) / commandLength;
 				} else if (command is Commands.CircularMoveCommand) {
 					var cmd = (Commands.CircularMoveCommand)command;
 
