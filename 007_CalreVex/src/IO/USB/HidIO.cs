@@ -213,10 +213,13 @@ namespace CalreVex.IO.USB
             {
                 // Handlers run on this callback's thread before the next read is queued, so a slow
                 // handler delays reception. A null stream means Dispose ran, so the chain stops.
-                if (m_fileStream != null)
+                // Copied to a local so a concurrent Dispose that nulls the field cannot strike
+                // between the check and the use.
+                FileStream fileStream = m_fileStream;
+                if (fileStream != null)
                 {
                     // End previous read
-                    int numRead = m_fileStream.EndRead(result);
+                    int numRead = fileStream.EndRead(result);
                     // pass back input report                
                     InputReportEvent?.Invoke(this, new InputReportEventArgs((byte[])result.AsyncState, numRead));
                     // Begin new read close previous read
