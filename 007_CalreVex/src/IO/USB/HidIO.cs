@@ -387,8 +387,10 @@ namespace CalreVex.IO.USB
             FileStream fileStream = m_fileStream;
             if (fileStream != null)
             {
-                // Write to output buffer
+                // Write to output buffer, then flush it, so a report shorter than the stream's
+                // buffer goes out now and on its own instead of merging with the next one.
                 fileStream.Write(buffer, offset, count);
+                fileStream.Flush();
             }
             else
             {
