@@ -102,6 +102,15 @@ namespace DRAVOLIA.Tests.CalreVex
         }
 
         [Fact]
+        public void ReadingTheCP2110TimesOutWhenNoByteComes()
+        {
+            using (var uart = new CP2110Stream(new HidIO(PathOf(Bus.CP2110)), 100))
+            {
+                Assert.Throws<TimeoutException>(() => uart.Read(new byte[1], 0, 1));
+            }
+        }
+
+        [Fact]
         public void SetsAndReadsBackTheCP2110UartConfigurationAndLatch()
         {
             using (var uart = new CP2110Stream(new HidIO(PathOf(Bus.CP2110))))

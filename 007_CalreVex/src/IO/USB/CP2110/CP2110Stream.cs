@@ -363,8 +363,13 @@ namespace CalreVex.IO.USB.CP2110
                     }
                     else
                     {
-                        // A timeout ends the read early, and the bytes already taken are returned,
-                        // which can be zero.
+                        // A timeout ends the read early, and the bytes already taken are returned.
+                        // With none taken it throws, as SerialPort does, since zero would mean the
+                        // end of the stream.
+                        if (bytesRead == 0)
+                        {
+                            throw new TimeoutException();
+                        }
                         break;
                     }
                 }
