@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using CalreVex.Bootloaders.MicroChip;
 using CalreVex.Converters;
+using CalreVex.IO;
 using CalreVex.IO.USB;
 using CalreVex.IO.USB.CP2110;
 using UsbDevices;
@@ -199,6 +200,22 @@ namespace DRAVOLIA.Tests.CalreVex
                 }
                 CP2110Stream bridge = Assert.Single(bridges);
                 Assert.Equal("0001", bridge.GetSerialString());
+            }
+        }
+
+        [Fact]
+        public void HearsDeviceArrivalsAfterTheFormRecreatesItsWindow()
+        {
+            XDisplay.Ensure();
+            using (var form = new Form())
+            using (var devices = new DeviceManagement(form, Bus.HidGuid))
+            {
+                var arrived = new System.Collections.Generic.List<string>();
+                devices.DeviceConnectEvent += (sender, e) => arrived.Add(e.DevicePathName);
+                form.ShowInTaskbar = false; // recreates the form's window
+                Bus.Unplug(Bus.CP2110);
+                Bus.Plug(Bus.CP2110);
+                Assert.Equal(new[] { Bus.CP2110.Path }, arrived);
             }
         }
 

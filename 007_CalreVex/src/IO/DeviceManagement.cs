@@ -96,20 +96,24 @@ namespace CalreVex.IO
             RegisterForDeviceNotifications();
 
             // When the form's window is destroyed, the subclass must be detached from the dead
-            // handle.
+            // handle, and attached again to the window the form creates in its place.
             parent.HandleDestroyed += new EventHandler(OnParentHandleDestroyed);
+            parent.HandleCreated += new EventHandler(OnParentHandleCreated);
         }
 
         void OnParentHandleCreated(object sender, EventArgs e)
         {
-            this.AssignHandle(((Form)sender).Handle);
+            // Registration is made against devNotificationsRecipient, so it takes the new handle.
+            devNotificationsRecipient = ((Form)sender).Handle;
+            this.AssignHandle(devNotificationsRecipient);
             RegisterForDeviceNotifications();
         }
 
         void OnParentHandleDestroyed(object sender, EventArgs e)
         {
-            // Only the message hook is undone; the notification registration stays open until
-            // Dispose or StopReceivingDeviceNotifications.
+            // The registration on the dead window is closed with the message hook;
+            // OnParentHandleCreated makes both again for the new window.
+            registeredHandle.Close();
             this.ReleaseHandle();
         }
 
