@@ -286,6 +286,12 @@ namespace CalreVex.IO
                     // The hook is released after unregistering, so no more device messages are
                     // routed to this object.
                     this.ReleaseHandle();
+                    // A form given to the constructor keeps no reference to this object after Dispose.
+                    if (parentForm != null)
+                    {
+                        parentForm.HandleDestroyed -= new EventHandler(OnParentHandleDestroyed);
+                        parentForm.HandleCreated -= new EventHandler(OnParentHandleCreated);
+                    }
                 }
                 disposed = true;
             }
