@@ -54,7 +54,7 @@ namespace CalreVex.IO.USB.CP2110
         public void Scan()
         {
             // Picks up devices that were already attached before notifications started. Scan calls
-            // Insert for each path and does not check for duplicates.
+            // Insert for each path, which skips a device already in the list.
             foreach (string DevicePathName in HidIO.GetDevicePathNames())
                 Insert(DevicePathName);
         }
@@ -62,6 +62,9 @@ namespace CalreVex.IO.USB.CP2110
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Insert(string devicePathName)
         {
+            // One stream per device: a path already in the list is not opened again.
+            if (this.Any(s => s.DevicePathName.Equals(devicePathName, System.StringComparison.OrdinalIgnoreCase)))
+                return;
             try
             {
                 // Any device that cannot be opened or queried throws, and the catch below skips
