@@ -65,11 +65,12 @@ namespace CalreVex.IO.USB.CP2110
             // One stream per device: a path already in the list is not opened again.
             if (this.Any(s => s.DevicePathName.Equals(devicePathName, System.StringComparison.OrdinalIgnoreCase)))
                 return;
+            HidIO hid = null;
             try
             {
                 // Any device that cannot be opened or queried throws, and the catch below skips
-                // it.
-                HidIO hid = new HidIO(devicePathName, true);
+                // it, closing the device if it was opened.
+                hid = new HidIO(devicePathName, true);
                 if (this.vendorId == hid.VendorID
                     && this.productId == hid.ProductID)
                 {
@@ -85,7 +86,10 @@ namespace CalreVex.IO.USB.CP2110
                     hid.Dispose();
                 }
             }
-            catch (System.Exception) { }
+            catch (System.Exception)
+            {
+                hid?.Dispose();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
