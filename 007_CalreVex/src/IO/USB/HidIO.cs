@@ -33,41 +33,50 @@ namespace CalreVex.IO.USB
             // ObjectDisposedException.
             if (!handle.IsInvalid)
             {
-                m_hidAttributes = new NativeMethods.HIDD_ATTRIBUTES();
-                // Size must be set before the call, because the API uses it to check the
-                // structure.
-                m_hidAttributes.Size = 
-                    Marshal.SizeOf(m_hidAttributes);
-                if (!NativeMethods.HidD_GetAttributes(handle, ref m_hidAttributes))
+                try
                 {
-                    throw new Win32Exception();
-                }
-
-                // Extract capabilities
-                IntPtr hidHandle = new IntPtr();
-                // Preparsed data is allocated by the driver and must be released with
-                // HidD_FreePreparsedData once the capabilities are copied out.
-                if (NativeMethods.HidD_GetPreparsedData(handle, ref hidHandle))
-                {
-                    int rc = NativeMethods.HidP_GetCaps(hidHandle,
-                                                        ref m_hidCapabilities);
-                    if (rc == 0)
+                    m_hidAttributes = new NativeMethods.HIDD_ATTRIBUTES();
+                    // Size must be set before the call, because the API uses it to check the
+                    // structure.
+                    m_hidAttributes.Size = 
+                        Marshal.SizeOf(m_hidAttributes);
+                    if (!NativeMethods.HidD_GetAttributes(handle, ref m_hidAttributes))
                     {
                         throw new Win32Exception();
                     }
-                    // Clean up
-                    NativeMethods.HidD_FreePreparsedData(ref hidHandle);
-                }
-                else
-                {
-                    throw new Win32Exception();
-                }
 
-                // The stream takes over the handle, so disposing it closes the device. isAsync
-                // must match the flag the handle was opened with. HidBufferSize is the stream's
-                // own buffer, not a report size.
-                m_fileStream = new FileStream(handle, FileAccess.ReadWrite, 
-                                              HidBufferSize, isAsync);
+                    // Extract capabilities
+                    IntPtr hidHandle = new IntPtr();
+                    // Preparsed data is allocated by the driver and must be released with
+                    // HidD_FreePreparsedData once the capabilities are copied out.
+                    if (NativeMethods.HidD_GetPreparsedData(handle, ref hidHandle))
+                    {
+                        int rc = NativeMethods.HidP_GetCaps(hidHandle,
+                                                            ref m_hidCapabilities);
+                        if (rc == 0)
+                        {
+                            throw new Win32Exception();
+                        }
+                        // Clean up
+                        NativeMethods.HidD_FreePreparsedData(ref hidHandle);
+                    }
+                    else
+                    {
+                        throw new Win32Exception();
+                    }
+
+                    // The stream takes over the handle, so disposing it closes the device. isAsync
+                    // must match the flag the handle was opened with. HidBufferSize is the stream's
+                    // own buffer, not a report size.
+                    m_fileStream = new FileStream(handle, FileAccess.ReadWrite, 
+                                                  HidBufferSize, isAsync);
+                }
+                catch
+                {
+                    // The stream has not taken the handle yet, so a failure here closes it.
+                    handle.Dispose();
+                    throw;
+                }
             }    
         }
 
