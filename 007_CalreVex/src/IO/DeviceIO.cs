@@ -255,16 +255,27 @@ namespace CalreVex.IO
             AsyncCallback cb, Object state) where T : struct
         {
 
-            // Not disposed here, because the buffers must stay pinned until the device completes
-            // the request; they are handed to the result object.
+            // Not disposed here unless the call fails at once, because the buffers must stay
+            // pinned until the device completes the request; they are handed to the result object.
             DeviceBuffers buffers = new DeviceBuffers(inBuffer, new T());
             DeviceAsyncResult<T> result = new DeviceAsyncResult<T>(buffers, cb, state);
             // Packed before the call because DeviceIoControl needs the overlapped pointer, and the
             // request may still be writing to it after this method returns.
             NativeOverlapped* nativeOverlapped = result.Pack();
             Int32 returned;
-            Set(device, deviceControlCode, buffers.InBufferAddr, buffers.InBufferSize,
-                buffers.OutBufferAddr, buffers.OutBufferSize, out returned, nativeOverlapped);
+            try
+            {
+                Set(device, deviceControlCode, buffers.InBufferAddr, buffers.InBufferSize,
+                    buffers.OutBufferAddr, buffers.OutBufferSize, out returned, nativeOverlapped);
+            }
+            catch
+            {
+                // A request that fails at once never completes, so nothing else would free the
+                // overlapped or unpin the buffers.
+                Overlapped.Free(nativeOverlapped);
+                buffers.Dispose();
+                throw;
+            }
             return result;
         }
 
@@ -359,8 +370,19 @@ namespace CalreVex.IO
             DeviceAsyncResult<T> result = new DeviceAsyncResult<T>(buffers, cb, state);
             NativeOverlapped* nativeOverlapped = result.Pack();
             Int32 returned;
-            Set(device, deviceControlCode, buffers.InBufferAddr, buffers.InBufferSize,
-                buffers.OutBufferAddr, buffers.OutBufferSize, out returned, nativeOverlapped);
+            try
+            {
+                Set(device, deviceControlCode, buffers.InBufferAddr, buffers.InBufferSize,
+                    buffers.OutBufferAddr, buffers.OutBufferSize, out returned, nativeOverlapped);
+            }
+            catch
+            {
+                // A request that fails at once never completes, so nothing else would free the
+                // overlapped or unpin the buffers.
+                Overlapped.Free(nativeOverlapped);
+                buffers.Dispose();
+                throw;
+            }
             return result;
         }
 
