@@ -54,7 +54,7 @@ namespace CalreVex.IO.USB.CP2110
         public void Scan()
         {
             // Picks up devices that were already attached before notifications started. Scan calls
-            // Insert for each path and does not check for duplicates.
+            // Insert for each path, which skips a device already in the list.
             foreach (string DevicePathName in HidIO.GetDevicePathNames())
                 Insert(DevicePathName);
         }
@@ -62,11 +62,15 @@ namespace CalreVex.IO.USB.CP2110
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Insert(string devicePathName)
         {
+            // One stream per device: a path already in the list is not opened again.
+            if (this.Any(s => s.DevicePathName.Equals(devicePathName, System.StringComparison.OrdinalIgnoreCase)))
+                return;
+            HidIO hid = null;
             try
             {
                 // Any device that cannot be opened or queried throws, and the catch below skips
-                // it.
-                HidIO hid = new HidIO(devicePathName, true);
+                // it, closing the device if it was opened.
+                hid = new HidIO(devicePathName, true);
                 if (this.vendorId == hid.VendorID
                     && this.productId == hid.ProductID)
                 {
@@ -82,7 +86,10 @@ namespace CalreVex.IO.USB.CP2110
                     hid.Dispose();
                 }
             }
-            catch (System.Exception) { }
+            catch (System.Exception)
+            {
+                hid?.Dispose();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
