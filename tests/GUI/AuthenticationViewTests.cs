@@ -1,3 +1,5 @@
+using System.Linq;
+using DRAVOLIA.ControlSystem.Core.Authorization;
 using DRAVOLIA.ControlSystem.GUI.View;
 using DRAVOLIA.ControlSystem.GUI.View.User;
 using Xunit;
@@ -29,6 +31,19 @@ namespace DRAVOLIA.Tests.GUI
             Assert.Null(logged.LoggedUserName);
             Assert.False(layout.IsAuthenticated);
             Assert.False(layout.IsInService);
+        }
+
+        [Fact]
+        public void SelectingAUserWithAPermissionNoLongerDefinedTicksTheDefinedOnes()
+        {
+            var container = GuiParts.Compose(typeof(PermissionsViewModel));
+            var permissions = container.GetExportedValue<PermissionsViewModel>();
+            var user = new User("operator", "operator");
+            user.PermissionStore.AddPermission(new Permission("Removed")).AddPermission(new Permission(CorePermissions.PERM_LOG));
+
+            permissions.SetUserPermissions(new UserViewModel(user, container.GetExportedValue<IUserService>()));
+
+            Assert.True(permissions.Permissions.Single(p => p.Value.PermissionName == CorePermissions.PERM_LOG).Value.HasPermission);
         }
     }
 }

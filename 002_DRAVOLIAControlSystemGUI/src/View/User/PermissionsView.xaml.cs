@@ -153,14 +153,15 @@ namespace DRAVOLIA.ControlSystem.GUI.View.User
 
         protected void ProcessPermission(Core.Authorization.Permission permission)
         {
-            // Every name in a stored permission's path must match a child at that level. Otherwise
-            // the assert fires and tree becomes null.
+            // Every name in a stored permission's path should match a child at that level. A path
+            // the application no longer defines fires the assert in debug builds and is skipped.
             ITree<PermissionTreeItem> tree = permTree;
 
             foreach (String chain in permission.Permissions)
             {
                 tree = tree.Children.FirstOrDefault(c => c.Value.PermissionName == chain);
                 System.Diagnostics.Debug.Assert(tree != null);
+                if (tree == null) return;
             }
 
             tree.Value.HasPermission = true;
