@@ -83,22 +83,26 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
             var text = File.ReadAllText(currentFile.FullName);
             GCodeBrowser.Code = text;
 
-            Task t = CncProgramThumbnail.SetProgramAsync(text, OnSuccess, OnError);
+            // Each outcome names its file; one that arrives after another file was selected is dropped.
+            var file = currentFile;
+            Task t = CncProgramThumbnail.SetProgramAsync(text, () => OnSuccess(file), ex => OnError(file, ex));
         }
 
-        private void OnSuccess()
+        private void OnSuccess(FileBrowserUserControl.FileItem file)
         {
             // Runs on the dispatcher so noErrors and the command refresh happen on the UI thread,
             // whichever thread the callback arrives on.
             this.Dispatcher.Invoke(() =>
             {
+                if (file != currentFile) return;
                 noErrors = true;
                 loadCommand.TriggerChange();
             });
         }
 
-        private void OnError(Exception ex)
+        private void OnError(FileBrowserUserControl.FileItem file, Exception ex)
         {
+            if (file != currentFile) return;
             if (ex is CncParseException)
             {
                 // The parser's line number is cast to int to mark the failing line in the code
