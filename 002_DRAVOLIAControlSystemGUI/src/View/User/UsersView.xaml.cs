@@ -58,8 +58,9 @@ namespace DRAVOLIA.ControlSystem.GUI.View.User
             Object sender,
             MouseButtonEventArgs e)
         {
-            // A single click does nothing. A double click deletes the user selected in the grid.
-            if (e.ClickCount == 2)
+            // A single click does nothing. A double click deletes the user selected in the grid,
+            // if one is.
+            if (e.ClickCount == 2 && Selected != null)
             {
                 ViewModel.DeleteUser(Selected);
             }
