@@ -48,9 +48,10 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Debugging
         private void ChangeAccent(object sender, RoutedEventArgs e)
         {
             var dialog = new StringInputDialog("Choose accent", "");
-            // ShowDialog returns bool?, and only an explicit true from OK applies the accent.
-            if (dialog.ShowDialog() == true)
-                ThemeManager.ChangeAppStyle(Application.Current, ThemeManager.GetAccent(dialog.Answer), ThemeManager.GetAppTheme("BaseDark"));
+            // ShowDialog returns bool?, and only an explicit true from OK applies the accent. A name
+            // that is no accent changes nothing.
+            if (dialog.ShowDialog() == true && ThemeManager.GetAccent(dialog.Answer) is Accent accent)
+                ThemeManager.ChangeAppStyle(Application.Current, accent, ThemeManager.GetAppTheme("BaseDark"));
         }
 
         private void PrintListeners(object sender, RoutedEventArgs e)
