@@ -104,11 +104,14 @@ namespace DRAVOLIA.ControlSystem.GUI.View
             lastDirectory = fileBrowser.CurrentDirectory;// save current folder, maybe we can't enter new directory
 
             string newFolder = fileBrowser.ChangeDirectory(name);
+            // Listed here and not through UpdateFileBrowser, which shows every failure itself and
+            // so would leave the browser in a folder it can't list.
             try
             {
-                UpdateFileBrowser();
+                ListView.ItemsSource = GetCurrentDirItems();
+                FilePathTextBox.Text = fileBrowser.CurrentDirectory;
             }
-            catch (UnauthorizedAccessException e)
+            catch (Exception e)
             {
                 LoggingUtils.LogAndDisplay(new LogEntry(Severity.Error, LogSource.Application(), $"Unable to access directory {newFolder}", exception: e));
                 // reset directory back
