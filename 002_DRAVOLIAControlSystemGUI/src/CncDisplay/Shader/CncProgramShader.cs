@@ -101,7 +101,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.Shader
 				color = new[]
 				{
 					new Color4(1f, 0f, 0f, 1f),
-					new Color4(0f, 0f, 1f, 0f),
+					new Color4(0f, 0f, 1f, 1f),
 					new Color4(0f, 1f, 0f, 1f),
 					new Color4(0.75f, 0.75f, 0.75f, 1f),
 					new Color4(0f, 0f, 1f, 1f),
