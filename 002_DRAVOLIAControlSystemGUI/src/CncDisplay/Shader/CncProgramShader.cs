@@ -164,6 +164,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.Shader
 
 			DisposeObject(ref _gConstantBuffer);
 			DisposeObject(ref _gColorPalette);
+			DisposeObject(ref _blendState);
 		}
 	}
 }
