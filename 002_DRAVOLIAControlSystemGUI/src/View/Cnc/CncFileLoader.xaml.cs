@@ -78,9 +78,18 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
             noErrors = false;
             loadCommand.TriggerChange();
 
-            // The whole file is read synchronously on the UI thread. A read failure throws out of
-            // this handler.
-            var text = File.ReadAllText(currentFile.FullName);
+            // The whole file is read synchronously on the UI thread. A file that can't be read is
+            // reported and leaves Load disabled.
+            string text;
+            try
+            {
+                text = File.ReadAllText(currentFile.FullName);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                messaging.ShowMessage(new UserMessage(Core.Logging.Severity.Error, $"Unable to read file {currentFile.FullName}", exception: ex));
+                return;
+            }
             GCodeBrowser.Code = text;
 
             // Each outcome names its file; one that arrives after another file was selected is dropped.
