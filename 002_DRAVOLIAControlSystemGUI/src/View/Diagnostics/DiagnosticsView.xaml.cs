@@ -46,6 +46,9 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Diagnostics
             dispatcherTimer.Tick += (s, e) => ViewModel.RefreshData();
             dispatcherTimer.Interval = refreshInterval;
             dispatcherTimer.Start();
+            // Polling stops while the view is unloaded and starts again when it is loaded.
+            Unloaded += (s, e) => dispatcherTimer.Stop();
+            Loaded += (s, e) => dispatcherTimer.Start();
         }
 
         private void SelectHead_Click(object sender, RoutedEventArgs e)
