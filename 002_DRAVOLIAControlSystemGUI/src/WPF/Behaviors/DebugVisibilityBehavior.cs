@@ -9,12 +9,14 @@ namespace DRAVOLIA.ControlSystem.GUI.WPF.Behaviors
         readonly Visibility visibility = Visibility.Collapsed;
 
         /// <summary>
-        /// The constructor replaces the field default, so an attached element is always made
-        /// Visible.
+        /// In debug builds the constructor replaces the field default, so an attached element is
+        /// made Visible there and Collapsed in release builds.
         /// </summary>
         public DebugVisibilityBehavior()
         {
+#if DEBUG
             visibility = Visibility.Visible;
+#endif
         }
 
         protected override void OnAttached()
