@@ -78,27 +78,40 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
             noErrors = false;
             loadCommand.TriggerChange();
 
-            // The whole file is read synchronously on the UI thread. A read failure throws out of
-            // this handler.
-            var text = File.ReadAllText(currentFile.FullName);
+            // The whole file is read synchronously on the UI thread. A file that can't be read is
+            // reported and leaves Load disabled.
+            string text;
+            try
+            {
+                text = File.ReadAllText(currentFile.FullName);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                messaging.ShowMessage(new UserMessage(Core.Logging.Severity.Error, $"Unable to read file {currentFile.FullName}", exception: ex));
+                return;
+            }
             GCodeBrowser.Code = text;
 
-            Task t = CncProgramThumbnail.SetProgramAsync(text, OnSuccess, OnError);
+            // Each outcome names its file; one that arrives after another file was selected is dropped.
+            var file = currentFile;
+            Task t = CncProgramThumbnail.SetProgramAsync(text, () => OnSuccess(file), ex => OnError(file, ex));
         }
 
-        private void OnSuccess()
+        private void OnSuccess(FileBrowserUserControl.FileItem file)
         {
             // Runs on the dispatcher so noErrors and the command refresh happen on the UI thread,
             // whichever thread the callback arrives on.
             this.Dispatcher.Invoke(() =>
             {
+                if (file != currentFile) return;
                 noErrors = true;
                 loadCommand.TriggerChange();
             });
         }
 
-        private void OnError(Exception ex)
+        private void OnError(FileBrowserUserControl.FileItem file, Exception ex)
         {
+            if (file != currentFile) return;
             if (ex is CncParseException)
             {
                 // The parser's line number is cast to int to mark the failing line in the code
