@@ -116,7 +116,7 @@ namespace DRAVOLIA.ControlSystem.Core
             /// </summary>
             protected override CompositionContainer CreateContainer()
             {
-                CatalogExportProvider catalogExportProvider = new CatalogExportProvider((ComposablePartCatalog) this.AggregateCatalog);
+                CatalogExportProvider catalogExportProvider = new CatalogExportProvider(this.AggregateCatalog);
                 var cont = new CompositionContainer(catalogExportProvider);
                 catalogExportProvider.SourceProvider = cont;
                 return cont;
@@ -144,8 +144,7 @@ namespace DRAVOLIA.ControlSystem.Core
 
             protected override RegionAdapterMappings ConfigureRegionAdapterMappings()
             {
-                var regions = base.ConfigureRegionAdapterMappings();
-                return regions;
+                return base.ConfigureRegionAdapterMappings();
             }
 
             protected override IRegionBehaviorFactory ConfigureDefaultRegionBehaviors()
@@ -176,8 +175,7 @@ namespace DRAVOLIA.ControlSystem.Core
                 startupProvider.CreateAutoCreateObjects();
                 startupProvider.ExecutePhase(StartupPhase.Init);
                 startupProvider.ExecutePhase(StartupPhase.BeforeShellCreation);
-                var shell = Container.GetExportedValue<IStartupPoint>();
-                return (DependencyObject)shell;
+                return (DependencyObject)Container.GetExportedValue<IStartupPoint>();
             }
 
             protected override void InitializeShell()

@@ -36,10 +36,10 @@ namespace DRAVOLIA.Tests.Core
                 Get<CncProgramService>().SetCncProgram(program);
 
             var commands = program.Definition.Commands;
-            Assert.Equal(new[] { typeof(LinearMoveCommand), typeof(PirecingCommand), typeof(LinearMoveCommand), typeof(CircularMoveCommand), typeof(MCommand), typeof(EchoCommand) },
+            Assert.Equal(new[] { typeof(LinearMoveCommand), typeof(PiercingCommand), typeof(LinearMoveCommand), typeof(CircularMoveCommand), typeof(MCommand), typeof(EchoCommand) },
                 commands.Select(c => c.GetType()));
             Assert.Equal(MoveType.QuickMove, ((LinearMoveCommand)commands[0]).MoveType);
-            Assert.Equal(2, ((PirecingCommand)commands[1]).Mode);
+            Assert.Equal(2, ((PiercingCommand)commands[1]).Mode);
             Assert.Equal(Angle.Direction.Cw, ((CircularMoveCommand)commands[3]).Direction);
             Assert.Equal("text", ((EchoCommand)commands[5]).Message);
             Assert.Equal("plate", program.Name);

@@ -80,7 +80,7 @@ namespace DRAVOLIA.Tests.Core
             ReadWrite.Write_Double(MemoryType.ZM0, 152, 34);
             ReadWrite.Write_Double(MemoryType.ZM0, 212, 5);
 
-            Get<HeadService>().UpdateHeadPosititions();
+            Get<HeadService>().UpdateHeadPositions();
 
             Assert.Equal(new Vector3(12, 34, 5), Get<Machine>().Heads[0].Position);
         }

@@ -38,7 +38,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc
 
             // Creates the settings file next to the program when it is missing, so a first load
             // always leaves one behind.
-            var properties = this.LoadCnConfigurationFile(filePath);
+            var properties = this.LoadCncConfigurationFile(filePath);
             this.logger.Log(new LogEntry(Severity.Info, LogSource.Application(), string.Format(Msgs.CNCPropertyFileLoadSuccess, properties.config.FilePath)));
 
             // The program name is the file name without its extension, e.g. "C:\jobs\plate.cnc"
@@ -73,13 +73,12 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc
         /// A newly created file is passed on as configFileCreated, which ends up in
         /// RequiresConfiguration so callers know the parameters were never set by a user.
         /// </summary>
-        private CncProgramConfiguration LoadCnConfigurationFile(string cncFilePath)
+        private CncProgramConfiguration LoadCncConfigurationFile(string cncFilePath)
         {
             string configFilePath = CncConfigurationUtils.GetCncConfigurationPath(cncFilePath);
             bool configFileCreated = CncConfigurationUtils.CreateEmptyConfigurationIfNotExists(configFilePath);
             System.Configuration.Configuration configFile = CncConfigurationUtils.OpenFileAsConfiguration(configFilePath);
-            CncProgramConfiguration programConfig = this.cncConfigService.CreateConfiguration(configFile, configFileCreated);
-            return programConfig;
+            return this.cncConfigService.CreateConfiguration(configFile, configFileCreated);
         }
     }
 }

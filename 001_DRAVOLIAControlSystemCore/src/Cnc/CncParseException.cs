@@ -26,7 +26,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 			get {
 				string file = FileName ?? "[Unknown]";
 				string m = string.Format(Messages.ParseException, file, LineNumber + 1);
-				if (innerMessage != null) m += " " + string.Format(Resources.Cause) + ": " + innerMessage;
+				if (innerMessage != null) m += " " + Resources.Cause + ": " + innerMessage;
 				return m;
 			}
 		}

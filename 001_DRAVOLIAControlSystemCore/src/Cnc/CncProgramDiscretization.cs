@@ -61,7 +61,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 		}
 
 		private void ProcessCommand(CommandBase command) {
-			currCommandId = (float)command.Id;
+			currCommandId = command.Id;
 
 			// The first move only sets the start position and reports no movement. That move can
 			// be an arc.
@@ -83,7 +83,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 				var points = Linearizer.LinearizeArc(crc, currPos, targetPos, direction);
 				// Example: with 4 segments each step is 0.25, so the ids run from id to id+0.25
 				// and on up to id+1.
-				var dist = 1f / (float)points.Count;
+				var dist = 1f / points.Count;
 				nextCommandId = currCommandId + dist;
 
 				foreach (var pt in points) {

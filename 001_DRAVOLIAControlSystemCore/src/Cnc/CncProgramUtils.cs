@@ -73,7 +73,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 				this.movement = movement;
 			}
 
-			public override void Movement(CncProgramDiscretization.PositionInfo @from, CncProgramDiscretization.PositionInfo to, MoveType moveType) {
+			public override void Movement(CncProgramDiscretization.PositionInfo from, CncProgramDiscretization.PositionInfo to, MoveType moveType) {
 				movement(from, to, moveType);
 			}
 		}

@@ -10,13 +10,13 @@ using DRAVOLIA.Util;
 namespace DRAVOLIA.ControlSystem.Core.Cnc {
 	[Export(typeof(DRAVOLIA.ControlSystem.Core.Cnc.ICncFormatter))]
 	public class TgMotionCncFormatter : DRAVOLIA.ControlSystem.Core.Cnc.ICncFormatter {
-		private readonly IDictionary<Type, ICncFormatter> formatters = new Dictionary<Type, ICncFormatter>();
+		private readonly IDictionary<Type, ICommandFormatter> formatters = new Dictionary<Type, ICommandFormatter>();
 
 		[ImportingConstructor]
 		public TgMotionCncFormatter() {
 			// Formatters are keyed by command type. Adding two formatters for the same type throws
 			// in the constructor.
-			new ICncFormatter[] {
+			new ICommandFormatter[] {
 				new BaseFormatter(),
 				new MFormatter(),
 				new MoveFormatter(),
@@ -51,7 +51,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 			tw.WriteLine(outString);
 		}
 
-		abstract class FormatterBase<T> : ICncFormatter where T : CommandBase {
+		abstract class FormatterBase<T> : ICommandFormatter where T : CommandBase {
 			protected abstract string FormatCncInternal(T cmd, string currString);
 
 			public string FormatCnc(CommandBase command, string currString) {
@@ -95,7 +95,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc {
 			}
 		}
 
-		private interface ICncFormatter {
+		private interface ICommandFormatter {
 			string FormatCnc(CommandBase command, string currString);
 
 			Type SupportedType { get; }

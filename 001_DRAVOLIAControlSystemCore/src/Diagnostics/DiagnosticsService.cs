@@ -18,7 +18,7 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics
         /// <summary>
         /// One tick every 33.3 ms, about 30 samples per second.
         /// </summary>
-        private readonly TimeSpan TICK_INTERVAL = TimeSpan.FromMilliseconds(33.333333333333336);
+        private readonly TimeSpan TICK_INTERVAL = TimeSpan.FromMilliseconds(1000.0 / 30);
 
         /// <summary>
         /// Sized for 64000 samples, a little over 35 minutes at 30 per second; once full, the older
@@ -49,7 +49,7 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics
             }
         }
 
-        private double CalcualteSpeedForIndex(int index)
+        private double CalculateSpeedForIndex(int index)
         {
             var pos1 = positions[index];
             var pos2 = positions[index + 1];
@@ -77,7 +77,7 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics
 
                 for (var i = 0; i < itemsToCount; i++)
                 {
-                    speeds[i] = CalcualteSpeedForIndex(startIndex + i);
+                    speeds[i] = CalculateSpeedForIndex(startIndex + i);
                 }
 
                 return Speed.FromMillimetersPerSecond(speeds.Average());

@@ -50,8 +50,8 @@ namespace DRAVOLIA.ControlSystem.Core.Diagnostics {
 				outputFile.Write(Default.appGuid);
 			}
 
-			var sourcePath = Path.Combine(baseDirectory, "Logs");
-			var targetPath = Path.Combine(sosDirectory, "Logs");
+			var sourcePath = Path.Combine(baseDirectory, ImportantDirectories.LOG_DIR);
+			var targetPath = Path.Combine(sosDirectory, ImportantDirectories.LOG_DIR);
 			Directory.CreateDirectory(targetPath);
 
 			// Only top-level files are copied, and the call throws if the Logs folder does not

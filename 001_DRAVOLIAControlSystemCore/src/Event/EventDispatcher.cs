@@ -88,8 +88,8 @@ namespace DRAVOLIA.ControlSystem.Core.Event {
 			lock ( listeners )
 			foreach ( Type t in listeners.Keys.ToList() ) {
 				sb.Append( $"{t.FullName}:\n" );
-				IList<object> listeners = GetListenersForEventTypeInheriting( t );
-				foreach ( object listener in listeners ) {
+				IList<object> typeListeners = GetListenersForEventTypeInheriting( t );
+				foreach ( object listener in typeListeners ) {
 					Type listenerType = listener.GetType();
 					// Delegate listeners print their ToString to show where they were created;
 					// others print only their type name.

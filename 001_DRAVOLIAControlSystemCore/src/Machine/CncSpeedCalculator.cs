@@ -22,8 +22,8 @@ namespace DRAVOLIA.ControlSystem.Core.Machine
             var qualityPow = Math.Pow(1 + (1 - quality), 2);
             // Example: machinability 1, thickness 1 and quality 1 give 100 mm/min. A thickness of
             // zero divides by zero.
-            double milimetersPerMinute = Math.Pow(machinability, 0.55) * 100 * qualityPow / Math.Pow(thickness, 1.3);
-            return Speed.FromMillimetersPerMinutes(milimetersPerMinute);
+            double millimetersPerMinute = Math.Pow(machinability, 0.55) * 100 * qualityPow / Math.Pow(thickness, 1.3);
+            return Speed.FromMillimetersPerMinutes(millimetersPerMinute);
         }
     }
 

@@ -27,7 +27,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine
 		/// Moves the heads to the axis positions the controller keeps in shared memory. In
 		/// simulation the simulated parts move the heads, so they are left where they are.
 		/// </summary>
-		public void UpdateHeadPosititions()
+		public void UpdateHeadPositions()
 		{
 			if(StartupArgsProcessor.Args.Simulation)
 				return;

@@ -8,9 +8,9 @@ namespace DRAVOLIA.ControlSystem.Core.Messaging
 		/// <summary>
 		/// Resolved lazily on first use and cached afterward.
 		/// </summary>
-		private static IMessaging messagningInstance;
+		private static IMessaging messagingInstance;
 
-		private static IMessaging Messaging => messagningInstance ?? (messagningInstance = ServiceLocator.Current.GetInstance<IMessaging>());
+		private static IMessaging Messaging => messagingInstance ?? (messagingInstance = ServiceLocator.Current.GetInstance<IMessaging>());
 
 		public static void ShowMessageSimple(string message)
 		{

@@ -18,7 +18,7 @@ namespace DRAVOLIA.ControlSystem.Core.Modularity
         /// Recomposition lets views from later loaded modules arrive and trigger OnImportsSatisfied
         /// again.
         /// </summary>
-        [ImportMany("View", AllowRecomposition = true)]
+        [ImportMany(ViewExportAttribute.VIEW_CONTRACT_NAME, AllowRecomposition = true)]
         private ICollection<System.Lazy<object, IViewExport>> RegisteredViews { get; } = new List<System.Lazy<object, IViewExport>>();
 
         protected override void OnAttach()

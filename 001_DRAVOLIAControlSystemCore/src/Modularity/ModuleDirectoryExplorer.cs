@@ -17,9 +17,7 @@ namespace DRAVOLIA.ControlSystem.Core.Modularity
         public virtual IEnumerable<DirectoryInfo> GetAllModuleDirectories()
         {
             string root = GetModuleDirectoryRoot().FullName;
-            var directories = new DirectoryInfo(root).GetDirectories("*", SearchOption.TopDirectoryOnly);
-
-            return directories;
+            return new DirectoryInfo(root).GetDirectories("*", SearchOption.TopDirectoryOnly);
         }
     }
 }

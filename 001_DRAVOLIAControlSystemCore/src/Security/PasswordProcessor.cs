@@ -24,8 +24,7 @@ namespace DRAVOLIA.ControlSystem.Core.Security
             // verification.
             using (var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 666))
             {
-                byte[] hash = pbkdf2.GetBytes(PASS_HASH_BYTES);
-                return hash;
+                return pbkdf2.GetBytes(PASS_HASH_BYTES);
             }
         }
 

@@ -18,12 +18,12 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 
 
         public ConnectionException(string message)
-            : this(message, (Exception)null)
+            : this(message, null)
         {
         }
 
         public ConnectionException(Exception cause)
-            : this((string)null, cause)
+            : this(null, cause)
         {
         }
 

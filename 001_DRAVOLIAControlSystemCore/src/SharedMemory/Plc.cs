@@ -10,7 +10,7 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 		/// The application directory followed by "Plc" and a separator. This assumes
 		/// ApplicationDirectory already ends with a separator.
 		/// </summary>
-		public static readonly string PlcLibLocation = $"{ImportantDirectories.ApplicationDirectory}{"Plc"}{Path.DirectorySeparatorChar}";
+		public static readonly string PlcLibLocation = $"{ImportantDirectories.ApplicationDirectory}{ImportantDirectories.PLC_DIR}{Path.DirectorySeparatorChar}";
 
         public static readonly string PlcLocation =  $"{PlcLibLocation}DRAVOLIA.ControlSystem.PLC.tgm";
         

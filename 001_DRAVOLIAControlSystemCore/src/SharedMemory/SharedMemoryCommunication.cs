@@ -39,33 +39,33 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 						Description: Messages.SharedMemoryConnecting
 					));
 
-            var result = TG.Communication.Connection.Create_Interface(Plc.PlcLibLocation);
-            if (result != Result.Succeeded)
+            var createResult = TG.Communication.Connection.Create_Interface(Plc.PlcLibLocation);
+            if (createResult != Result.Succeeded)
                 ThrowConnectionError(Messages.SharedMemoryConnectionError, new Dictionary<string, object>
                 {
                     {"Method", "Create_Interface" },
-                    {"Result", result },
+                    {"Result", createResult },
                 });
 
             // The compatibility versions must be set before Open_Connection.
             TG.Communication.Connection.Set_App_Compatibility_VN(TARGET_COMM_VERSION, TARGET_MEM_VERSION, 0, Resources.AppName);
             // Waits with a timeout of 1000.
-            var result2 = TG.Communication.Connection.Open_Connection(true, 1000);
-            if (result2 != Result.Succeeded)
+            var openResult = TG.Communication.Connection.Open_Connection(true, 1000);
+            if (openResult != Result.Succeeded)
                 ThrowConnectionError(Messages.SharedMemoryConnectionError, new Dictionary<string, object>
                 {
                     {"Method", "Open_Connection" },
-                    {"Result", result2 },
+                    {"Result", openResult },
                 });
 
             deviceType = default(DeviceType);
             mem = default(ConnectedMemoryType);
-            var result3 = TG.Communication.Connection.Get_Connections_Info(ref deviceType, ref mem);
-            if (result3 != Result.Succeeded)
+            var infoResult = TG.Communication.Connection.Get_Connections_Info(ref deviceType, ref mem);
+            if (infoResult != Result.Succeeded)
                 ThrowConnectionError(Messages.SharedMemoryConnectionError, new Dictionary<string, object>
                 {
                     {"Method", "Get_Connections_Info" },
-                    {"Result", result3 },
+                    {"Result", infoResult },
                 });
         }
         
@@ -127,20 +127,20 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
         {
             SharedMemoryCommunication comm = new SharedMemoryCommunication();
             comm.LoadPlc(Plc.PlcLocation);
-            var resultz = ReadWrite.Write_WString(MemoryType.ZM0, 0, "Testovaci string");
+            ReadWrite.Write_WString(MemoryType.ZM0, 0, "Testovaci string");
         }
 
         public static void Write2()
         {
-            var resultzh = ReadWrite.Write_WString(MemoryType.LIBRARY, 296, Plc.PlcLocation);
-            var result = ReadWrite.Write_I32(MemoryType.LIBRARY, 1320, 1);
-            var resultz = ReadWrite.Write_WString(MemoryType.ZM0, 0, "Testovaci string");
+            ReadWrite.Write_WString(MemoryType.LIBRARY, 296, Plc.PlcLocation);
+            ReadWrite.Write_I32(MemoryType.LIBRARY, 1320, 1);
+            ReadWrite.Write_WString(MemoryType.ZM0, 0, "Testovaci string");
 
         }
 
         public static void Write3()
         {
-            var resultz = ReadWrite.Write_WString(MemoryType.ZM0, 0, "Testovaci string");
+            ReadWrite.Write_WString(MemoryType.ZM0, 0, "Testovaci string");
         }
     }
 }

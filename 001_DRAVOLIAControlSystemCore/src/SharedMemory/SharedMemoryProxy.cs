@@ -65,9 +65,9 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
 			        var nestedMemDef = (MarshalByRefObject) Activator.CreateInstance(fieldType);
 			        // The offset passed down is absolute: the parent's base plus the running
 			        // offset.
-			        var createdState = new SharedMemoryProxy(nestedMemDef, memoryType, offset + currentOffset);
-			        field.SetValue(targetObject, createdState.GetTransparentProxy());
-			        size = createdState.size;
+			        var nestedProxy = new SharedMemoryProxy(nestedMemDef, memoryType, offset + currentOffset);
+			        field.SetValue(targetObject, nestedProxy.GetTransparentProxy());
+			        size = nestedProxy.size;
 			        isInShmem = false;
 			    }
 			    else
@@ -170,9 +170,7 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
             var fieldData = this.fieldData[fieldName];
 
             // Shared fields are read live on every access and never cached in the target object.
-            object value = fieldData.isInShared ? SharedMemoryUtil.GetFromMemory(memoryType, fieldData.offset, fieldData.fieldInfo.FieldType) : fieldData.fieldInfo.GetValue(targetObject);
-
-            return value;
+            return fieldData.isInShared ? SharedMemoryUtil.GetFromMemory(memoryType, fieldData.offset, fieldData.fieldInfo.FieldType) : fieldData.fieldInfo.GetValue(targetObject);
         }
 
         private void SetValue(string fieldName, object value)

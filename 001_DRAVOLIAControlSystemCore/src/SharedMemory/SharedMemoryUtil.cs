@@ -21,9 +21,9 @@ namespace DRAVOLIA.ControlSystem.Core.SharedMemory
             // The dictionary is rebuilt on every call. The lambdas capture offset and memoryType.
             var dict = new Dictionary<Type, Func<object>>
             {
-                { typeof(Int32), () => {var v = new Int32();ReadWrite.Read_I32(memoryType, offset, out v);return v;}},
-                { typeof(Int64), () => {var v = new Int64(); ReadWrite.Read_I64(memoryType, offset, out v); return v; }},
-                { typeof(double), () => { var v = new double(); ReadWrite.Read_Double(memoryType, offset, out v); return v; }},
+                { typeof(Int32), () => {ReadWrite.Read_I32(memoryType, offset, out int v);return v;}},
+                { typeof(Int64), () => {ReadWrite.Read_I64(memoryType, offset, out long v); return v; }},
+                { typeof(double), () => { ReadWrite.Read_Double(memoryType, offset, out double v); return v; }},
             };
             return dict[variableType]();
         }

@@ -165,7 +165,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
         private void HandleDynamicObjects()
         {
             dynamicDrawStructure.Clear();
-            headService.UpdateHeadPosititions();
+            headService.UpdateHeadPositions();
 
             toolBuilder.BuildPath(
                 (from, to) =>
@@ -237,7 +237,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
                 },
                 (mCommand, lastPos) =>
                 {
-                    if (mCommand is PirecingCommand)
+                    if (mCommand is PiercingCommand)
                         DrawPiercing(lastPos);
                 }
             );

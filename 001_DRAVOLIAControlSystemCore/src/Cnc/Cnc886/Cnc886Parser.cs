@@ -84,10 +84,10 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Cnc886
                         return result;
                 }
 
-                return OnChildrenUnsucessfull(line);
+                return OnChildrenUnsuccessful(line);
             }
 
-            protected virtual CncParseFilterResult OnChildrenUnsucessfull(string line)
+            protected virtual CncParseFilterResult OnChildrenUnsuccessful(string line)
             {
                 return CncParseFilterResult.NoMatch;
             }
@@ -264,7 +264,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Cnc886
             /// When no sub-filter accepts, a plain MCommand is recorded, so every matched M line
             /// yields exactly one command.
             /// </summary>
-            protected override CncParseFilterResult OnChildrenUnsucessfull(string line)
+            protected override CncParseFilterResult OnChildrenUnsuccessful(string line)
             {
                 this.Parser.structure.AddCommand(new MCommand(Parent.N, M));
                 return CncParseFilterResult.Accepted;
@@ -287,7 +287,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Cnc886
 
                 // The N comes from the grandparent CommandFilter, because MFilter itself holds no
                 // N.
-                this.Parser.structure.AddCommand(new PirecingCommand(Parent.Parent.N, Parent.M, mode));
+                this.Parser.structure.AddCommand(new PiercingCommand(Parent.Parent.N, Parent.M, mode));
                 return CncParseFilterResult.Accepted;
             }
         }

@@ -13,7 +13,7 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Commands
         public uint Id { get; set; }
 
         /// <summary>
-        /// Empty at creation; the parser shown never fills it.
+        /// Empty at creation; the parser never fills it.
         /// </summary>
         public IDictionary<string, object> Parameters { get; } = new Dictionary<string, object>();
 

@@ -70,12 +70,10 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Configuration
 
             // When config is null the returned configuration has no file, and Save only clears
             // RequiresConfiguration.
-            var cfg = new CncProgramConfiguration(config, sectionsToReturn)
+            return new CncProgramConfiguration(config, sectionsToReturn)
             {
                 RequiresConfiguration = requireConfiguration
             };
-
-            return cfg;
         }
     }
 }

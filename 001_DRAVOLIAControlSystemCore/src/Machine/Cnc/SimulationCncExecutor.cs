@@ -195,8 +195,8 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 				while (currentCommand != null) {
 					if (currentCommand is Commands.MoveCommand) {
 						ProcessMoveCommand((Commands.MoveCommand)currentCommand);
-					} else if (currentCommand is Commands.PirecingCommand) {
-						ProcessPiercing((Commands.PirecingCommand)currentCommand);
+					} else if (currentCommand is Commands.PiercingCommand) {
+						ProcessPiercing((Commands.PiercingCommand)currentCommand);
 					} else {
 						NextCommand();
 						continue;
@@ -287,7 +287,7 @@ namespace DRAVOLIA.ControlSystem.Core.Machine.Cnc {
 				UpdateState();
 			}
 
-			private void ProcessPiercing(Commands.PirecingCommand command) {
+			private void ProcessPiercing(Commands.PiercingCommand command) {
 				if (!piercing) {
 					currSpeed = 0;
 					piercing = true;

@@ -3,11 +3,11 @@ namespace DRAVOLIA.ControlSystem.Core.Cnc.Commands
     /// <summary>
     /// Produced for M193; Mode is -1 when the line has no MODE= value.
     /// </summary>
-    public class PirecingCommand : MCommand
+    public class PiercingCommand : MCommand
     {
         public int Mode { get; }
 
-        public PirecingCommand(long n, int m, int mode) : base(n, m)
+        public PiercingCommand(long n, int m, int mode) : base(n, m)
         {
             Mode = mode;
         }
