@@ -14,7 +14,7 @@ namespace DRAVOLIA.ControlSystem.GUI
         public static void Setup()
         {
             // design time environment is initialized.
-            var designInit = new QuickConverterSetup();
+            new QuickConverterSetup();
         }
     }
 }

@@ -22,7 +22,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
         /// Starts as "XY" to match the radio button checked in XAML. Pointer coordinates are only
         /// shown in this plane.
         /// </summary>
-        private string lookLayer = "XY";
+        private string displayPlane = "XY";
        
         public CncDisplayView()
         {
@@ -37,11 +37,11 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
             ButtonBase btn = (ButtonBase)sender;
             // Each plane button carries its plane name in Tag. An unknown tag fails a debug
             // assertion and leaves the camera unchanged.
-            lookLayer = (string)btn.Tag;
+            displayPlane = (string)btn.Tag;
             Vector3 eye;
             Vector3 up;
             // Each case sets the viewing direction and the up axis that are passed to the camera.
-            switch (lookLayer)
+            switch (displayPlane)
             {
                 case "XY":
                     eye = new Vector3(0, 0, -1);
@@ -60,7 +60,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
                     up = new Vector3(1, 1, 1);
                     break;
                 default:
-                    Debug.Fail("Unknown tag: " + lookLayer);
+                    Debug.Fail("Unknown tag: " + displayPlane);
                     return;
             }
 
@@ -81,7 +81,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
         {
             // World coordinates are computed only for the XY plane, so the pointer readout is
             // hidden in the other planes.
-            if (lookLayer != "XY")
+            if (displayPlane != "XY")
             {
                 ViewModel.PointerVisibility = Visibility.Collapsed;
             }

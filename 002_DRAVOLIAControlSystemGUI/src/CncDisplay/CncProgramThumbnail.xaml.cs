@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using DRAVOLIA.ControlSystem.Core;
 using DRAVOLIA.ControlSystem.GUI.CncDisplay.Camera;
 using DRAVOLIA.ControlSystem.Core.Cnc;
+using DRAVOLIA.ControlSystem.Core.Cnc.Cnc886;
 using DRAVOLIA.Geometry;
 using Rectangle2D = DRAVOLIA.Geometry.Rectangle2D;
 using System.ComponentModel.Composition;
@@ -65,7 +66,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
 
                     using (var textReader = new System.IO.StringReader(code))
                     {
-                        var cncParser = parserFactory.CreateParser("Cnc886");
+                        var cncParser = parserFactory.CreateParser(Cnc886Parser.CNC_TYPE);
                         var programDef = cncParser.ProduceProgramDefinition(textReader);
                         renderObjectManager.RenderCncProgram(programDef);
                     }

@@ -210,10 +210,10 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
         {
             cncProgram = ev.CurrentProgram;
              
-            BuildToopathObjects();
+            BuildToolpathObjects();
         }
 
-        private void BuildToopathObjects()
+        private void BuildToolpathObjects()
         {
             toolpathDrawStructure.Clear();
             // The transformation is set from the current start configuration before the path is

@@ -50,11 +50,11 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
 		{
 			// Min and Max throw on an empty path, so this must only be called after at least one
 			// line was added.
-			var xs = LinePath.Cast<CncProgramThumbnailShader.Layout>().Select(l => l.Point.X).ToList();
+			var xs = LinePath.Select(l => l.Point.X).ToList();
 			var minX = xs.Min();
 			var maxX = xs.Max();
 
-			var ys = LinePath.Cast<CncProgramThumbnailShader.Layout>().Select(l => l.Point.Y).ToList();
+			var ys = LinePath.Select(l => l.Point.Y).ToList();
 			var minY = ys.Min();
 			var maxY = ys.Max();
 

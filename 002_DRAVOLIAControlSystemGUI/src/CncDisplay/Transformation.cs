@@ -66,8 +66,8 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay
 		{
 			// W = 1 makes the translation apply; with W = 0 only the rotation would take effect.
 			var vector = new Vector4((float)vec.X, (float)vec.Y, (float)vec.Z, 1);
-			var transformed = GeometryExtensions.Transform(GetTransformationMatrix(), vector);
-			return GeometryExtensions.ToDravoliaVec((Vector3)transformed);
+			var transformed = GetTransformationMatrix().Transform(vector);
+			return ((Vector3)transformed).ToDravoliaVec();
 		}
 	}
 }

@@ -25,10 +25,10 @@ namespace DRAVOLIA.ControlSystem.GUI.Controls
 			this.selected = this.SelectedIndex;
 			this.SelectedIndex = -1;
 			// The handler detaches itself after its first run.
-			this.Loaded += this.ComboBoxEx_Loaded;
+			this.Loaded += this.SizeableComboBox_Loaded;
 		}
 
-		private void ComboBoxEx_Loaded(object sender, RoutedEventArgs e)
+		private void SizeableComboBox_Loaded(object sender, RoutedEventArgs e)
 		{
 			Popup popup = this.GetTemplateChild("PART_Popup") as Popup;
 			var child = popup.Child as FrameworkElement;
@@ -42,7 +42,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Controls
 			this.SelectedIndex = this.selected;
 
 			// Clean up after ourselves.
-			this.Loaded -= this.ComboBoxEx_Loaded;
+			this.Loaded -= this.SizeableComboBox_Loaded;
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
 {
     public class CollectionViewFilter<T> where T : class
     {
-        public delegate bool Comapare<in TLocal, in TIn>(TLocal localVal, TIn inVal);
+        public delegate bool Compare<in TLocal, in TIn>(TLocal localVal, TIn inVal);
 
         public delegate bool? FilterDelegate(CollectionViewFilter<T> filter, T obj);
 
@@ -59,7 +59,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
         /// A filter key that is missing or null lets every item through, while a null input against
         /// a set key fails.
         /// </summary>
-        public bool Pass<TVal, TIn>(string key, TIn inVal, Comapare<TVal, TIn> compareFunc)
+        public bool Pass<TVal, TIn>(string key, TIn inVal, Compare<TVal, TIn> compareFunc)
         {
             if (!Values.ContainsKey(key))
                 return true;

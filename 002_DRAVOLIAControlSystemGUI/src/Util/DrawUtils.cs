@@ -14,11 +14,10 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
             Vector2 vx = new Vector2(-size, -size);
             Vector2 vy = new Vector2(size, -size);
 
-            Line<Vector2>[] retVal = {
+            return new[] {
                                 new Line<Vector2>(position - vx, position + vx),
                                 new Line<Vector2>(position - vy, position + vy)
-                      , };
-            return retVal;
+                      };
         }
     }
 }

@@ -15,7 +15,7 @@ namespace DRAVOLIA.ControlSystem.GUI.Util
         public static IList<ValueLabelPair<Enum>> GetValues(Type enumeration)
         {
             var enumNames = new List<ValueLabelPair<Enum>>();
-            ((Array) Enum.GetValues(enumeration)).ForEach<Enum>(e =>
+            Enum.GetValues(enumeration).ForEach<Enum>(e =>
             {
                 // For aliased values, ToString returns a single name, so the label comes from that
                 // name's field.

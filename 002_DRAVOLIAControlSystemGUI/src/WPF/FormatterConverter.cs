@@ -18,9 +18,9 @@ namespace DRAVOLIA.ControlSystem.GUI.WPF
         /// </summary>
         public FormatterConverter(string contractName) : this(ContainerService.GetExportedValue<IFormatter>(contractName)) {}
 
-        public FormatterConverter(IFormatter formater)
+        public FormatterConverter(IFormatter formatter)
         {
-            Formatter = formater;
+            Formatter = formatter;
         }
 
         /// <summary>

@@ -13,12 +13,11 @@ namespace DRAVOLIA.ControlSystem.GUI.WPF
         /// </summary>
         public Window CreateWindow(object content = null)
         {
-            var window = new MetroWindow()
+            return new MetroWindow()
             {
                 Style = (Style)Application.Current.Resources[typeof(MetroWindow)],
                 Content = content
             };
-            return window;
         }
     }
 }

@@ -80,9 +80,9 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.Camera
             get { return zoomScale; }
             protected set
             {
-                // Cast to object because the constraints can be set to null; then the zoom is
-                // unbounded. X is the minimum and Y the maximum.
-                if ((object)ZoomConstraints != null)
+                // The constraints can be set to null; then the zoom is unbounded. X is the
+                // minimum and Y the maximum.
+                if (ZoomConstraints != null)
                     zoomScale = (float)Math.Max(Math.Min(value, ZoomConstraints.Y), ZoomConstraints.X);
                 else
                     zoomScale = value;
@@ -185,8 +185,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.Camera
             // Offset from the window centre, scaled to world units and added to the camera
             // position. The Y sign is kept as is, with no flip.
             Vector2 xyDif = mousePos - new Vector2(midX, midY);
-            Vector2 retVal = (Vector2)Position + xyDif / ZoomScale;
-            return retVal;
+            return (Vector2)Position + xyDif / ZoomScale;
         }
 
         public virtual void Focus(Rectangle2D rec, float percentFill)

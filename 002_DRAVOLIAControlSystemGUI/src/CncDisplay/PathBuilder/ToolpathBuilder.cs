@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using DRAVOLIA.ControlSystem.Core.Cnc;
 using DRAVOLIA.ControlSystem.Core.Cnc.Commands;
-using DRAVOLIA.ControlSystem.Core.Machine.StartConfig;
 using DRAVOLIA.Geometry;
 using static DRAVOLIA.ControlSystem.Core.Cnc.CncProgramDiscretization;
 
@@ -26,7 +25,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.PathBuilder
 
             // Discretizes with no start configuration; movements and M commands arrive through the
             // receiver below.
-            discretization.BuildPath(cncProgram, discretizationReceiver, (StartConfiguration)null);
+            discretization.BuildPath(cncProgram, discretizationReceiver, null);
         }
 
         /// <summary>

@@ -41,15 +41,15 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.Shader
 		{
 			// The bytecode and signature are released when the block ends; the shader objects
 			// built from them stay alive.
-			using (var dispGruop = new DisposeGroup())
+			using (var disposeGroup = new DisposeGroup())
 			{
-				var vertexShaderByteCode = dispGruop.Add(Direct3DUtils.CompileShader(
+				var vertexShaderByteCode = disposeGroup.Add(Direct3DUtils.CompileShader(
 					shaderName, shaderCode,
 					VERTEX_SHADER_ENTRY_POINT, VERTEX_SHADER_VERSION,
 					ShaderFlags, EffectFlags));
 				_gVertexShader = new VertexShader(device, vertexShaderByteCode);
 
-				var pixelShaderByteCode = dispGruop.Add(Direct3DUtils.CompileShader(
+				var pixelShaderByteCode = disposeGroup.Add(Direct3DUtils.CompileShader(
 					shaderName, shaderCode,
 					PIXEL_SHADER_ENTRY_POINT, PIXEL_SHADER_VERSION,
 					ShaderFlags, EffectFlags));
@@ -57,7 +57,7 @@ namespace DRAVOLIA.ControlSystem.GUI.CncDisplay.Shader
 
 				// The input layout is checked against the vertex shader's input signature, so the
 				// element names must match its semantics.
-				var signature = dispGruop.Add(ShaderSignature.GetInputSignature(vertexShaderByteCode));
+				var signature = disposeGroup.Add(ShaderSignature.GetInputSignature(vertexShaderByteCode));
                 _inputLayout = new InputLayout(device, signature, vertexLayoutInfo.VertexInputLayoutEls);
 			}
 		}

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using DRAVOLIA.ControlSystem.Core;
 using DRAVOLIA.ControlSystem.Core.Cnc;
+using DRAVOLIA.ControlSystem.Core.Cnc.Cnc886;
 using DRAVOLIA.ControlSystem.Core.Messaging;
 using DRAVOLIA.ControlSystem.Core.Modularity;
 using DRAVOLIA.ControlSystem.GUI.Properties;
@@ -19,7 +20,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
     /// <summary>
     /// Interaction logic for CncFileLoader.xaml
     /// </summary>
-    [ViewExport("cncProgramLoadType", "CncFileLoader")]
+    [ViewExport(Regions.CNC_PROGRAM_LOAD_TYPE, "CncFileLoader")]
     public partial class CncFileLoader : ICncFileLoadType, IHeader
     {
         /// <summary>
@@ -70,7 +71,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
             return noErrors;
         }
 
-        private void FileManagerUserControl_OnFileSelected(object sender, FileBrowserUserControl.FileSelectedEventArgs e)
+        private void FileBrowserUserControl_OnFileSelected(object sender, FileBrowserUserControl.FileSelectedEventArgs e)
         {
             currentFile = e.File;
             // Cleared before parsing, so Load stays disabled while the asynchronous parse of the
@@ -135,7 +136,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
         {
             if (!CanLoadFile()) return;
 
-            var cncProgram = cncLoader.LoadCncProgram(fileLocation, "Cnc886");
+            var cncProgram = cncLoader.LoadCncProgram(fileLocation, Cnc886Parser.CNC_TYPE);
             cncProgramService.SetCncProgram(cncProgram);
             
             // Raised only after the program is set, so listeners already see the new program.

@@ -45,15 +45,15 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Cnc
             // Attach to all program load views
             foreach (var newItem in e.NewItems)
             {
-                var fileLoaded = newItem as ICncFileLoadType;
-                if (fileLoaded == null)
+                var loadType = newItem as ICncFileLoadType;
+                if (loadType == null)
                 {
                     // Debug.Fail only reports in debug builds. In both builds the view is skipped.
                     Debug.Fail($"The view has to implement {typeof(ICncFileLoadType).FullName}!");
                     continue;
                 }
-                fileLoaded.CncFileLoaded += (sender1, args) => CncFileLoaded();
-                fileLoaded.RequestClose += (sender1, args) => GoBack();
+                loadType.CncFileLoaded += (sender1, args) => CncFileLoaded();
+                loadType.RequestClose += (sender1, args) => GoBack();
             }
         }
 

@@ -24,7 +24,7 @@ using Message = DRAVOLIA.ControlSystem.GUI.Properties.Messages;
 namespace DRAVOLIA.ControlSystem.GUI.View.Config
 {
     /// <summary>
-    /// Interaction logic for ConfigurationView.xaml
+    /// Interaction logic for ConfigurationUserControl.xaml
     /// </summary>
     public partial class ConfigurationUserControl : UserControl
     {
@@ -189,14 +189,14 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Config
             if (editedElement.PropertyType == typeof(FolderPathSetting))
             {
                 e.Cancel = true;
-                var fileDialog = new Forms.FolderBrowserDialog();
-                var result = fileDialog.ShowDialog();
+                var folderDialog = new Forms.FolderBrowserDialog();
+                var result = folderDialog.ShowDialog();
                 if (result != Forms.DialogResult.OK)
                 {
                     return;
                 }
-                var newFilePath = fileDialog.SelectedPath;
-                UpdateConfiguration(editedElement, newFilePath);
+                var newFolderPath = folderDialog.SelectedPath;
+                UpdateConfiguration(editedElement, newFolderPath);
             }
         }
 

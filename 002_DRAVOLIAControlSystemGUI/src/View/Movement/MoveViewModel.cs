@@ -45,7 +45,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.Movement
             // with the head at (5,5,0) targets (15,5,0). This requires Heads to hold at least one
             // head.
             if (MovementType == MovementTypeEnum.Relative)
-                movePoint = (Vector3Mutable) (movePoint + this.machine.Heads[0].Position);
+                movePoint = movePoint + this.machine.Heads[0].Position;
 
             // The entered speed is interpreted as millimetres per minute.
             movementService.MoveTo(movePoint, UnitsNet.Speed.FromMillimetersPerMinutes(Speed.Value));

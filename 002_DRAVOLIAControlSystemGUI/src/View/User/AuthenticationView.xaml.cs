@@ -58,15 +58,15 @@ namespace DRAVOLIA.ControlSystem.GUI.View.User
                 NotAuthenticatedPopup.IsOpen = true;
                 // The popup closes on a click outside, or after two seconds through the timer.
                 NotAuthenticatedPopup.StaysOpen = false;
-                DispatcherTimer time = new DispatcherTimer();
-                time.Interval = TimeSpan.FromSeconds(2);
-                time.Start();
+                DispatcherTimer timer = new DispatcherTimer();
+                timer.Interval = TimeSpan.FromSeconds(2);
+                timer.Start();
                 // Attaching Tick after Start still works, because ticks run on the dispatcher only
                 // after this handler returns. The timer stops itself, so it fires once.
-                time.Tick += (a, b) =>
+                timer.Tick += (a, b) =>
                     {
                         NotAuthenticatedPopup.IsOpen = false;
-                        time.Stop();
+                        timer.Stop();
                     };
             }
         }

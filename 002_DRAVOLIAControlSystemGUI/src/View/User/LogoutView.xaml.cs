@@ -66,7 +66,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.User
             this.eventListener =
                 new DelegateEventListener<AuthenticationEvent>(
                     eventDispatcher,
-                    AuthenticationEvent);
+                    AuthenticationChanged);
         }
 
         #endregion Constructor
@@ -79,7 +79,7 @@ namespace DRAVOLIA.ControlSystem.GUI.View.User
 
         #region methods
 
-        private void AuthenticationEvent(
+        private void AuthenticationChanged(
             AuthenticationEvent authenticationEvent)
         {
             // CurrentUser can be null (no one logged in); the name then becomes null and the panel

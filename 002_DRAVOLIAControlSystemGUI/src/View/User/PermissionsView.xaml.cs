@@ -191,10 +191,10 @@ namespace DRAVOLIA.ControlSystem.GUI.View.User
                     {
                         // The path is the stacked names without the first (the root) plus this
                         // node's name. A checked B under A gives ["A","B"].
-                        String[] permTree =
+                        String[] path =
                             items.Select(i => i.PermissionName).Skip(1).Concat(new[] { item.PermissionName }).ToArray();
 
-                        permissions.AddPermission(new Core.Authorization.Permission(permTree));
+                        permissions.AddPermission(new Core.Authorization.Permission(path));
                     }
                 });
 
