@@ -2,12 +2,13 @@ namespace DRAVOLIA.ControlSystem.Module.Example
 {
     using System.Windows.Controls;
     using DRAVOLIA.ControlSystem.Core.Modularity;
+    using DRAVOLIA.ControlSystem.GUI;
     using DRAVOLIA.ControlSystem.GUI.WPF;
 
     /// <summary>
     /// Interaction logic for ExampleServiceView.xaml
     /// </summary>
-    [ViewExport("service", "ExampleServiceView")]
+    [ViewExport(Regions.SERVICE, "ExampleServiceView")]
     public partial class ExampleServiceView : UserControl, IHeader
     {
         /// <summary>
