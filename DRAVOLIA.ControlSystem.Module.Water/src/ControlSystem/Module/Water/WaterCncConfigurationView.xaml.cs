@@ -1,5 +1,6 @@
 using DRAVOLIA.ControlSystem.Core.Cnc;
 using DRAVOLIA.ControlSystem.Core.Modularity;
+using DRAVOLIA.ControlSystem.GUI;
 using DRAVOLIA.ControlSystem.GUI.View.Cnc.Configuration;
 using System.Windows.Controls;
 
@@ -8,7 +9,7 @@ namespace DRAVOLIA.ControlSystem.Module.Water
     /// <summary>
     /// Interaction logic for WaterCncConfigurationView.xaml
     /// </summary>
-    [ViewExport("cncConfigurationCutting", "WaterConigViewCutting")]
+    [ViewExport(Regions.CNC_CONFIGURATION_CUTTING, "WaterConigViewCutting")]
     public partial class WaterCncConfigurationView : UserControl, ICncConfiguration
     {
         private WaterCncConfiguration section;
