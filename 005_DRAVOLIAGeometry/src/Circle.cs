@@ -99,8 +99,7 @@ namespace DRAVOLIA.Geometry
         public double LengthFromAngleDistance(Angle angle)
         {
             // Not limited to one turn; 720 degrees gives twice the circumference.
-            var retVal = (angle.Degrees/360)*Circumference;
-            return retVal;
+            return (angle.Degrees/360)*Circumference;
         }
 
         /// <summary>

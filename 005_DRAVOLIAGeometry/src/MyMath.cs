@@ -88,8 +88,7 @@ namespace DRAVOLIA.Geometry
             double n = (2*Sqr(me) - 4*me*r + Sqr(r))/Sqr(r);
             // From a max error of the radius on, any step up to half a turn keeps within it; the
             // value above would leave -1 to 1 there (Acos NaN once the radius is below half the error).
-            Angle retVal = me >= r ? Angle.Half : Angle.FromRad(Math.Acos(n));
-            return retVal;
+            return me >= r ? Angle.Half : Angle.FromRad(Math.Acos(n));
         }
 
         public static Vector2 RotateVector2(Vector2 vec, Angle angle)

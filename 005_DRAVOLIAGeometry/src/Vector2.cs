@@ -95,10 +95,10 @@ namespace DRAVOLIA.Geometry
 
         public Angle AngleTo(Vector2 other)
         {
-            Vector2 csys = other - this;
+            Vector2 delta = other - this;
             // Direction from this point to the other, normalized to 0 up to 360; for identical
             // points Atan2(0,0) gives 0.
-            return Angle.FromRad(Math.Atan2(csys.Y, csys.X)).Normalize();
+            return Angle.FromRad(Math.Atan2(delta.Y, delta.X)).Normalize();
         }
 
         /// <summary>
@@ -177,10 +177,10 @@ namespace DRAVOLIA.Geometry
         public static Tuple<Vector2, Vector2> CalculateBoundingBox(IList<Vector2> vectors)
         {
             // Min and Max throw on an empty list, so at least one vector is required.
-            var xvalues = vectors.Cast<Vector2>().Select(v => v.X).ToList();
+            var xvalues = vectors.Select(v => v.X).ToList();
             double minx = xvalues.Min();
             double maxx = xvalues.Max();
-            var yvalues = vectors.Cast<Vector2>().Select(v => v.Y).ToList();
+            var yvalues = vectors.Select(v => v.Y).ToList();
             double miny = yvalues.Min();
             double maxy = yvalues.Max();
             return new Tuple<Vector2, Vector2>(new Vector2(minx, miny), new Vector2(maxx, maxy));
