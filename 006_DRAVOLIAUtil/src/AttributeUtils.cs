@@ -9,8 +9,7 @@ namespace DRAVOLIA.Util {
 		/// </summary>
 		public static T[] GetPropertyAttributes<T>( Type sourceType, string propertyName ) where T : Attribute {
 			var property = sourceType.GetProperty(propertyName);
-			var attrs = (T[]) property.GetCustomAttributes(typeof(T), false);
-			return attrs;
+			return (T[]) property.GetCustomAttributes(typeof(T), false);
 		}
 
 		/// <summary>

@@ -23,8 +23,7 @@ namespace DRAVOLIA.Util {
 		/// again.
 		/// </summary>
 		protected void DisposeObject<T>([CanBeNull] ref T attr) where T : IDisposable {
-			ref T ipd = ref attr;
-			(ipd as IDisposable)?.Dispose();
+			(attr as IDisposable)?.Dispose();
 			attr = default(T);
 		}
 

@@ -32,8 +32,7 @@ namespace DRAVOLIA.Util {
 		/// </summary>
 		public static IEnumerable<FileInfo> GetFiles(string path, string filter = null) {
 			var di = new DirectoryInfo(path);
-			var files = filter == null ? di.GetFiles() : di.GetFiles(filter);
-			return files;
+			return filter == null ? di.GetFiles() : di.GetFiles(filter);
 		}
 
 		/// <summary>
@@ -41,8 +40,7 @@ namespace DRAVOLIA.Util {
 		/// </summary>
 		public static IEnumerable<DirectoryInfo> GetDirectories( string path, string filter = null ) {
 			var di = new DirectoryInfo( path );
-			var directories = filter == null ? di.GetDirectories() : di.GetDirectories( filter );
-			return directories;
+			return filter == null ? di.GetDirectories() : di.GetDirectories( filter );
 		}
 	}
 }

@@ -27,9 +27,9 @@ namespace DRAVOLIA.Util {
 		public static bool GetPropertyValue(object obj, string propertyName, out object value) {
 			var type = obj.GetType();
 			do {
-				var fi = type.GetProperty(propertyName);
-				if ( fi != null ) {
-					value = fi.GetValue(obj);
+				var pi = type.GetProperty(propertyName);
+				if ( pi != null ) {
+					value = pi.GetValue(obj);
 					return true;
 				}
 				type = type.BaseType;

@@ -7,8 +7,7 @@ namespace DRAVOLIA.Util {
 		public string ConvertToString(Stream stream, Encoding encoding) {
 			// Disposing the reader also closes the given stream.
 			using ( StreamReader sr = new StreamReader( stream, encoding ) ) {
-				var content = sr.ReadToEnd();
-				return content;
+				return sr.ReadToEnd();
 			}
 		}
 	}
