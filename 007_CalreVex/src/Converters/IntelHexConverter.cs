@@ -22,7 +22,7 @@ namespace CalreVex.Converters
             // Writes go into memoryRegion.Data at offsets relative to memoryRegion.Address.
             BinaryWriter binWriter = new BinaryWriter(memoryRegion.Data);
             string curLine;
-            int upperAdress = 0x00000000;
+            int upperAddress = 0x00000000;
             bool endOfFile = false;
 
             // Non-short-circuit &, so ReadLine still runs once after the end-of-file record before
@@ -34,15 +34,15 @@ namespace CalreVex.Converters
                     // Record layout is ':' then count(2) address(4) type(2) data(2*count)
                     // checksum(2), all hex.
                     byte byteCount = Convert.ToByte(curLine.Substring(1, 2), 16);
-                    int lowerAdress = Convert.ToUInt16(curLine.Substring(3, 4), 16);
+                    int lowerAddress = Convert.ToUInt16(curLine.Substring(3, 4), 16);
                     var recordtype = (RecordType)Convert.ToByte(curLine.Substring(7, 2), 16);
-                    bool extSegAddr = false;
+                    bool outsideRegion = false;
 
                     // The checksum sums every byte of the record, checksum byte included, and the
                     // low 8 bits must come to zero. For example, ":0100000001FE" sums to 0x100.
                     int checkSum = byteCount;
-                    checkSum += lowerAdress & (0xFF);
-                    checkSum += (lowerAdress >> 8) & (0xFF);
+                    checkSum += lowerAddress & (0xFF);
+                    checkSum += (lowerAddress >> 8) & (0xFF);
                     checkSum += (int)recordtype;
 
                     switch (recordtype)
@@ -51,9 +51,9 @@ namespace CalreVex.Converters
                             // Only records lying wholly inside the region are written. For
                             // example, with Address 0x1000 and Size 0x800, a 16-byte record at
                             // 0x17F8 is skipped.
-                            if ((memoryRegion.Address <= (uint)(upperAdress + lowerAdress)) && ((memoryRegion.Address + memoryRegion.Size) >= (uint)(upperAdress + lowerAdress + byteCount)))
+                            if ((memoryRegion.Address <= (uint)(upperAddress + lowerAddress)) && ((memoryRegion.Address + memoryRegion.Size) >= (uint)(upperAddress + lowerAddress + byteCount)))
                             {
-                                binWriter.Seek(upperAdress + lowerAdress - (int)memoryRegion.Address, SeekOrigin.Begin);
+                                binWriter.Seek(upperAddress + lowerAddress - (int)memoryRegion.Address, SeekOrigin.Begin);
 
                                 for (int i = 0; i < byteCount; i++)
                                 {
@@ -66,7 +66,7 @@ namespace CalreVex.Converters
                             {
                                 // Data bytes of a skipped record are not added to the sum, so its
                                 // checksum check is skipped below.
-                                extSegAddr = true;
+                                outsideRegion = true;
                             }
                             break;
 
@@ -75,22 +75,22 @@ namespace CalreVex.Converters
                             break;
 
                         case RecordType.ExtSegAddr:
-                            upperAdress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
-                            checkSum += (upperAdress) & 0xFF;
-                            checkSum += (upperAdress >> 8) & 0xFF;
+                            upperAddress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
+                            checkSum += (upperAddress) & 0xFF;
+                            checkSum += (upperAddress >> 8) & 0xFF;
                             // A segment base is shifted left by 4. For example, 0x1234 gives a
                             // base of 0x12340.
-                            upperAdress = upperAdress << 4;
+                            upperAddress = upperAddress << 4;
                             break;
 
                         case RecordType.ExtLinearAddr:
-                            upperAdress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
-                            checkSum += (upperAdress) & 0xFF;
-                            checkSum += (upperAdress >> 8) & 0xFF;
+                            upperAddress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
+                            checkSum += (upperAddress) & 0xFF;
+                            checkSum += (upperAddress >> 8) & 0xFF;
                             // A linear base is shifted left by 16. For example, 0x0001 gives a
                             // base of 0x10000. From 0x8000 up the base sets the sign bit, so
                             // the address sums are read as uint.
-                            upperAdress = upperAdress << 16;
+                            upperAddress = upperAddress << 16;
                             break;
 
                         case RecordType.StartSegment:
@@ -112,7 +112,7 @@ namespace CalreVex.Converters
 
                     // Records outside the region bypass this check, because their data bytes were
                     // never summed.
-                    if ((!extSegAddr) & ((checkSum & 0xFF) != 0))
+                    if ((!outsideRegion) & ((checkSum & 0xFF) != 0))
                     {
                         var ConvExceptionCkSum = new ConverterException("Checksum invalid.", null);
                         ConvExceptionCkSum.Data.Add("curLine: ", curLine);
@@ -140,7 +140,7 @@ namespace CalreVex.Converters
             var hexReader = new StreamReader(hexStream);
             var binWriter = new BinaryWriter(memoryRegion.Data);
             string curLine;
-            int upperAdress = 0x00000000;
+            int upperAddress = 0x00000000;
             bool endOfFile = false;
 
             while ((!endOfFile) & ((curLine = hexReader.ReadLine()) != null))
@@ -148,22 +148,22 @@ namespace CalreVex.Converters
                 if (curLine.StartsWith(":"))
                 {
                     byte byteCount = Convert.ToByte(curLine.Substring(1, 2), 16);
-                    int lowerAdress = Convert.ToUInt16(curLine.Substring(3, 4), 16);
+                    int lowerAddress = Convert.ToUInt16(curLine.Substring(3, 4), 16);
                     var recordtype = (RecordType)Convert.ToByte(curLine.Substring(7, 2), 16);
-                    bool extSegAddr = false;
+                    bool outsideRegion = false;
 
                     int checkSum = byteCount;
-                    checkSum += (lowerAdress) & (0xFF);
-                    checkSum += (lowerAdress >> 8) & (0xFF);
+                    checkSum += (lowerAddress) & (0xFF);
+                    checkSum += (lowerAddress >> 8) & (0xFF);
                     checkSum += (int)recordtype;
 
                     switch (recordtype)
                     {
                         case RecordType.Data:
                             // Same region bounds test as the StringReader overload.
-                            if ((memoryRegion.Address <= (uint)(upperAdress + lowerAdress)) && ((memoryRegion.Address + memoryRegion.Size) >= (uint)(upperAdress + lowerAdress + byteCount)))
+                            if ((memoryRegion.Address <= (uint)(upperAddress + lowerAddress)) && ((memoryRegion.Address + memoryRegion.Size) >= (uint)(upperAddress + lowerAddress + byteCount)))
                             {
-                                binWriter.Seek(upperAdress + lowerAdress - (int)memoryRegion.Address, SeekOrigin.Begin);
+                                binWriter.Seek(upperAddress + lowerAddress - (int)memoryRegion.Address, SeekOrigin.Begin);
 
                                 for (int i = 0; i < byteCount; i++)
                                 {
@@ -174,7 +174,7 @@ namespace CalreVex.Converters
                             }
                             else
                             {
-                                extSegAddr = true;
+                                outsideRegion = true;
                             }
                             break;
 
@@ -183,17 +183,17 @@ namespace CalreVex.Converters
                             break;
 
                         case RecordType.ExtSegAddr:
-                            upperAdress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
-                            checkSum += (upperAdress) & 0xFF;
-                            checkSum += (upperAdress >> 8) & 0xFF;
-                            upperAdress = upperAdress << 4;
+                            upperAddress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
+                            checkSum += (upperAddress) & 0xFF;
+                            checkSum += (upperAddress >> 8) & 0xFF;
+                            upperAddress = upperAddress << 4;
                             break;
 
                         case RecordType.ExtLinearAddr:
-                            upperAdress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
-                            checkSum += (upperAdress) & 0xFF;
-                            checkSum += (upperAdress >> 8) & 0xFF;
-                            upperAdress = upperAdress << 16;
+                            upperAddress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
+                            checkSum += (upperAddress) & 0xFF;
+                            checkSum += (upperAddress >> 8) & 0xFF;
+                            upperAddress = upperAddress << 16;
                             break;
 
                         case RecordType.StartSegment:
@@ -215,7 +215,7 @@ namespace CalreVex.Converters
 
                     // Records outside the region bypass this check, because their data bytes were
                     // never summed.
-                    if ((!extSegAddr) & ((checkSum & 0xFF) != 0))
+                    if ((!outsideRegion) & ((checkSum & 0xFF) != 0))
                     {
                         var ConvExceptionCkSum = new ConverterException("Checksum invalid.", null);
                         ConvExceptionCkSum.Data.Add("curLine: ", curLine);
@@ -237,28 +237,28 @@ namespace CalreVex.Converters
         {
             // This overload writes at absolute addresses from the start of binStream with no
             // region filter, so a high base address leaves a large gap at the front.
-            var binReader = new StreamReader(hexStream);
+            var hexReader = new StreamReader(hexStream);
             var binWriter = new BinaryWriter(binStream);
             string curLine;
-            int upperAdress = 0x00000000;
+            int upperAddress = 0x00000000;
             bool endOfFile = false;
 
-            while ((!endOfFile) & ((curLine = binReader.ReadLine()) != null))
+            while ((!endOfFile) & ((curLine = hexReader.ReadLine()) != null))
             {
                 if (curLine.StartsWith(":"))
                 {
                     byte byteCount = Convert.ToByte(curLine.Substring(1, 2), 16);
-                    int lowerAdress = Convert.ToUInt16(curLine.Substring(3, 4), 16);
+                    int lowerAddress = Convert.ToUInt16(curLine.Substring(3, 4), 16);
                     var recordtype = (RecordType)Convert.ToByte(curLine.Substring(7, 2), 16);
 
                     int checkSum = byteCount;
-                    checkSum += (lowerAdress) & (0xFF);
-                    checkSum += (lowerAdress >> 8) & (0xFF);
+                    checkSum += (lowerAddress) & (0xFF);
+                    checkSum += (lowerAddress >> 8) & (0xFF);
                     checkSum += (int)recordtype;
 
                     // Seek runs before every record, even non-data ones, and it uses the base
                     // address that was set before this record.
-                    binWriter.BaseStream.Seek((uint)(upperAdress + lowerAdress), SeekOrigin.Begin);
+                    binWriter.BaseStream.Seek((uint)(upperAddress + lowerAddress), SeekOrigin.Begin);
                     switch (recordtype)
                     {
                         case RecordType.Data:
@@ -275,17 +275,17 @@ namespace CalreVex.Converters
                             break;
 
                         case RecordType.ExtSegAddr:
-                            upperAdress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
-                            checkSum += (upperAdress) & 0xFF;
-                            checkSum += (upperAdress >> 8) & 0xFF;
-                            upperAdress = upperAdress << 4;
+                            upperAddress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
+                            checkSum += (upperAddress) & 0xFF;
+                            checkSum += (upperAddress >> 8) & 0xFF;
+                            upperAddress = upperAddress << 4;
                             break;
 
                         case RecordType.ExtLinearAddr:
-                            upperAdress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
-                            checkSum += (upperAdress) & 0xFF;
-                            checkSum += (upperAdress >> 8) & 0xFF;
-                            upperAdress = upperAdress << 16;
+                            upperAddress = Convert.ToUInt16(curLine.Substring(9, 2 * byteCount), 16);
+                            checkSum += (upperAddress) & 0xFF;
+                            checkSum += (upperAddress >> 8) & 0xFF;
+                            upperAddress = upperAddress << 16;
                             break;
 
                         case RecordType.StartSegment:

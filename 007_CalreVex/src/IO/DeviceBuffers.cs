@@ -68,7 +68,7 @@ namespace CalreVex.IO
         /// Returns the pointer/address of the pinned input object.
         /// </summary>
         /// <param name="buffer">The input object to return the address of.</param>
-        private static IntPtr InObject(GCHandle buffer)
+        private static IntPtr AddressOf(GCHandle buffer)
         {
             // No buffer gives a zero address, paired with a size of 0 from ObjectSize.
             if (!buffer.IsAllocated)
@@ -83,7 +83,7 @@ namespace CalreVex.IO
         /// Returns the target object of the pinned input object.
         /// </summary>
         /// <param name="buffer">The input object to return the target object of.</param>
-        private static Object OutObject(GCHandle buffer)
+        private static Object TargetOf(GCHandle buffer)
         {
             if (!buffer.IsAllocated)
             {
@@ -120,12 +120,12 @@ namespace CalreVex.IO
         /// <summary>
         /// Input buffer.
         /// </summary>
-        public IntPtr InBufferAddr { get { return InObject(inBufferObj); } }
+        public IntPtr InBufferAddr { get { return AddressOf(inBufferObj); } }
 
         /// <summary>
         /// Input buffer's target object.
         /// </summary>
-        public Object InBufferTarget  { get { return OutObject(inBufferObj); } }
+        public Object InBufferTarget  { get { return TargetOf(inBufferObj); } }
 
         /// <summary>
         /// Input buffer's remaining size.
@@ -135,12 +135,12 @@ namespace CalreVex.IO
         /// <summary>
         /// Output buffer
         /// </summary>
-        public IntPtr OutBufferAddr { get { return InObject(outBufferObj); } }
+        public IntPtr OutBufferAddr { get { return AddressOf(outBufferObj); } }
 
         /// <summary>
         /// Output buffer target object.
         /// </summary>
-        public Object OutBufferTarget { get { return OutObject(outBufferObj); } }
+        public Object OutBufferTarget { get { return TargetOf(outBufferObj); } }
 
         /// <summary>
         /// Output buffer's remaining size.

@@ -24,7 +24,7 @@ namespace CalreVex.IO
         {
             // Shifts bind tighter than OR, so this gives the same layout as the DeviceType
             // overload without parentheses.
-            m_code = (int)type << 16 | (int)access << 14 | Function << 2 | (int)method;
+            m_code = type << 16 | (int)access << 14 | Function << 2 | (int)method;
         }
 
         /// <summary>

@@ -91,7 +91,6 @@ namespace CalreVex.IO
             devNotificationsRecipient = parent.Handle;
             registeredGuid = classGuid;
 
-            IntPtr thisFormHandle = parent.Handle;
             this.AssignHandle(parent.Handle);
             RegisterForDeviceNotifications();
 

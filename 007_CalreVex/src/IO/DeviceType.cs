@@ -3,8 +3,7 @@ namespace CalreVex.IO
     /// <summary>
     /// Values follow the Windows FILE_DEVICE numbering used in the device-type field of I/O control
     /// codes. Each number is explicit because callers rely on the value, not the name; reordering
-    /// or inserting entries would change every code built from them. Names such as Bepp are kept
-    /// exactly as they stand.
+    /// or inserting entries would change every code built from them.
     /// </summary>
     public enum DeviceType
     {

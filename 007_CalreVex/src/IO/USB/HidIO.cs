@@ -46,19 +46,19 @@ namespace CalreVex.IO.USB
                     }
 
                     // Extract capabilities
-                    IntPtr hidHandle = new IntPtr();
+                    IntPtr preparsedData = new IntPtr();
                     // Preparsed data is allocated by the driver and must be released with
                     // HidD_FreePreparsedData once the capabilities are copied out.
-                    if (NativeMethods.HidD_GetPreparsedData(handle, ref hidHandle))
+                    if (NativeMethods.HidD_GetPreparsedData(handle, ref preparsedData))
                     {
-                        int rc = NativeMethods.HidP_GetCaps(hidHandle,
+                        int rc = NativeMethods.HidP_GetCaps(preparsedData,
                                                             ref m_hidCapabilities);
                         if (rc == 0)
                         {
                             throw new Win32Exception();
                         }
                         // Clean up
-                        NativeMethods.HidD_FreePreparsedData(ref hidHandle);
+                        NativeMethods.HidD_FreePreparsedData(ref preparsedData);
                     }
                     else
                     {

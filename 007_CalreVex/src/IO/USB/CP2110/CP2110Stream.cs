@@ -33,13 +33,13 @@ namespace CalreVex.IO.USB.CP2110
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Convert.ToBoolean(this.hidDevice.GetFeature(65)[1]);
+                return Convert.ToBoolean(this.hidDevice.GetFeature((byte)ReportID.UARTEnable)[1]);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 byte[] data = new byte[] { Convert.ToByte(value) };
-                this.hidDevice.SetFeature(65, data);
+                this.hidDevice.SetFeature((byte)ReportID.UARTEnable, data);
             }
         }
 
@@ -48,8 +48,8 @@ namespace CalreVex.IO.USB.CP2110
         {
             // Reset writes through the native call with a full-length buffer whose first byte is
             // the report ID, not through SetFeature.
-            byte[] featureControl = new byte[(int)this.hidDevice.FeatureReportByteLength];
-            featureControl[0] = 0x40;
+            byte[] featureControl = new byte[this.hidDevice.FeatureReportByteLength];
+            featureControl[0] = (byte)ReportID.ResetDevice;
             NativeMethods.HidD_SetFeature(this.hidDevice.Handle, featureControl, featureControl.Length);
         }
 
@@ -58,7 +58,7 @@ namespace CalreVex.IO.USB.CP2110
         {
             // Byte 0 of every report returned by GetFeature is the report ID, so fields are read
             // from index 1 on.
-            var report = this.hidDevice.GetFeature(66);
+            var report = this.hidDevice.GetFeature((byte)ReportID.UARTStatus);
             // Two-byte and four-byte fields in these reports are big-endian, so the bytes are
             // reversed before BitConverter reads them on a little-endian host.
             txFifo = BitConverter.ToUInt16(report.Skip(1).Take(2).Reverse().ToArray(), 0);
@@ -70,14 +70,14 @@ namespace CalreVex.IO.USB.CP2110
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PurgeFifos(PurgeType purge)
         {
-            byte[] data = new byte[] { Convert.ToByte((object)purge) };
-            this.hidDevice.SetFeature(67, data);
+            byte[] data = new byte[] { Convert.ToByte(purge) };
+            this.hidDevice.SetFeature((byte)ReportID.PurgeFIFOs, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PinBitmask ReadLatch()
         {
-            var report = this.hidDevice.GetFeature(68);
+            var report = this.hidDevice.GetFeature((byte)ReportID.GetGPIOValues);
             return (PinBitmask)BitConverter.ToUInt16(report.Skip(1).Take(2).Reverse().ToArray(), 0);
         }
 
@@ -87,14 +87,14 @@ namespace CalreVex.IO.USB.CP2110
             var data = new byte[4];
             BitConverter.GetBytes((UInt16)value).Reverse().ToArray().CopyTo(data, 0);
             BitConverter.GetBytes((UInt16)mask).Reverse().ToArray().CopyTo(data, 2);
-            this.hidDevice.SetFeature(69, data);
+            this.hidDevice.SetFeature((byte)ReportID.SetGPIOValues, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PinConfiguration GetPinConfiguration()
         {
             var pinConfig = new PinConfiguration();
-            var report = this.hidDevice.GetFeature(102);
+            var report = this.hidDevice.GetFeature((byte)ReportID.PinConfiguration);
             // Thirteen mode bytes follow the report ID, one per Pin.Index value in order, so Name
             // is taken from the loop index.
             var pins = report.Skip(1).Take(13).ToArray();
@@ -109,7 +109,7 @@ namespace CalreVex.IO.USB.CP2110
                 BitConverter.ToUInt16(report.Skip(16).Take(2).Reverse().ToArray(), 0)
             );
             pinConfig.RS485Level = (RS485Level)report[18];
-            pinConfig.ClockOutDivider = (Byte)report[19];
+            pinConfig.ClockOutDivider = report[19];
             return pinConfig;
         }
 
@@ -132,8 +132,8 @@ namespace CalreVex.IO.USB.CP2110
             BitConverter.GetBytes(pinConfig.Suspend.susValue).Reverse().ToArray().CopyTo(data, 13);
             BitConverter.GetBytes(pinConfig.Suspend.susMode).Reverse().ToArray().CopyTo(data, 15);
             data[17] = (byte)pinConfig.RS485Level;
-            data[18] = (Byte)pinConfig.ClockOutDivider;
-            this.hidDevice.SetFeature(102, data);
+            data[18] = pinConfig.ClockOutDivider;
+            this.hidDevice.SetFeature((byte)ReportID.PinConfiguration, data);
         }
 
         public override bool CanRead
@@ -457,7 +457,7 @@ namespace CalreVex.IO.USB.CP2110
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetUartConfiguration(out UInt32 baudRate, out DataBits dataBits, out Parity parity, out StopBits stopBits, out FlowControl flowControl)
         {
-            var configuration = this.hidDevice.GetFeature(80);
+            var configuration = this.hidDevice.GetFeature((byte)ReportID.UARTConfig);
             baudRate = BitConverter.ToUInt32(configuration.Skip(1).Take(4).Reverse().ToArray(), 0);
             parity = (Parity)configuration[5];
             flowControl = (FlowControl)configuration[6];
@@ -498,7 +498,7 @@ namespace CalreVex.IO.USB.CP2110
             data[5] = (byte)flowControl;
             data[6] = (byte)dataBits;
             data[7] = (byte)stopBits;
-            this.hidDevice.SetFeature(80, data);
+            this.hidDevice.SetFeature((byte)ReportID.UARTConfig, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -511,14 +511,14 @@ namespace CalreVex.IO.USB.CP2110
             }
 
             byte[] commandData = new byte[] { milliseconds };
-            this.hidDevice.SetFeature(0x51, commandData);
+            this.hidDevice.SetFeature((byte)ReportID.SetTxLineBreak, commandData);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StopLineBreak()
         {
             byte[] commandData = new byte[] { };
-            this.hidDevice.SetFeature(0x52, commandData);
+            this.hidDevice.SetFeature((byte)ReportID.SetStopLineBreak, commandData);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -530,7 +530,7 @@ namespace CalreVex.IO.USB.CP2110
             out UInt16 releaseVersion,
             out FlushBuffers flushBuffers)
         {
-            var report = this.hidDevice.GetFeature(0x60);
+            var report = this.hidDevice.GetFeature((byte)ReportID.USBConfiguration);
             // VID and PID are read and written with the host's byte order, unlike the release
             // version, which is swapped to big-endian both ways.
             vid = BitConverter.ToUInt16(report, 1);
@@ -565,13 +565,13 @@ namespace CalreVex.IO.USB.CP2110
             // The mask byte goes only into the set report and picks which of the fields above the
             // device applies.
             data[9] = (byte)mask;
-            this.hidDevice.SetFeature(0x60, data);
+            this.hidDevice.SetFeature((byte)ReportID.USBConfiguration, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public VersionInfo GetVersionInformation()
         {
-            return new VersionInfo(this.hidDevice.GetFeature(0x46));
+            return new VersionInfo(this.hidDevice.GetFeature((byte)ReportID.GetVersionInfo));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -579,7 +579,7 @@ namespace CalreVex.IO.USB.CP2110
         {
             // The lock bits are read with the host's byte order starting after the report ID,
             // matching how SetLockbits writes them.
-            return (LockBits)BitConverter.ToUInt16(this.hidDevice.GetFeature(0x47), 1);
+            return (LockBits)BitConverter.ToUInt16(this.hidDevice.GetFeature((byte)ReportID.LockByte), 1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -587,14 +587,14 @@ namespace CalreVex.IO.USB.CP2110
         {
             var data = new byte[2];
             BitConverter.GetBytes((UInt16)lockbits).CopyTo(data, 0);
-            this.hidDevice.SetFeature(0x47, data);
+            this.hidDevice.SetFeature((byte)ReportID.LockByte, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public String GetManufacturerString()
         {
-            var manufacturerPacket1 = this.hidDevice.GetFeature(0x61);
-            var manufacturerPacket2 = this.hidDevice.GetFeature(0x62);
+            var manufacturerPacket1 = this.hidDevice.GetFeature((byte)ReportID.ManufacturingString1);
+            var manufacturerPacket2 = this.hidDevice.GetFeature((byte)ReportID.ManufacturingString2);
             // The string descriptor spans two reports: the second report's ID is dropped, then the
             // first report's ID, length and type bytes are skipped. The length byte counts itself
             // and the type byte, so 2 is subtracted to get the UTF-16 byte count.
@@ -616,20 +616,20 @@ namespace CalreVex.IO.USB.CP2110
             var data = new byte[] { (Byte)(Encoding.Unicode.GetByteCount(manufacturer) + 2), 3 }.Concat(Encoding.Unicode.GetBytes(manufacturer));
             if (data.Count() > 63)
             {
-                this.hidDevice.SetFeature(0x61, data.Take(63).ToArray());
-                this.hidDevice.SetFeature(0x62, data.Skip(63).ToArray());
+                this.hidDevice.SetFeature((byte)ReportID.ManufacturingString1, data.Take(63).ToArray());
+                this.hidDevice.SetFeature((byte)ReportID.ManufacturingString2, data.Skip(63).ToArray());
             }
             else
             {
-                this.hidDevice.SetFeature(0x61, data.ToArray());
+                this.hidDevice.SetFeature((byte)ReportID.ManufacturingString1, data.ToArray());
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public String GetProductString()
         {
-            var productPacket1 = this.hidDevice.GetFeature(0x63);
-            var productPacket2 = this.hidDevice.GetFeature(0x64);
+            var productPacket1 = this.hidDevice.GetFeature((byte)ReportID.ProductString1);
+            var productPacket2 = this.hidDevice.GetFeature((byte)ReportID.ProductString2);
             return Encoding.Unicode.GetString(productPacket1.Concat(productPacket2.Skip(1)).Skip(3).Take(productPacket1[1] - 2).ToArray());
         }
 
@@ -643,19 +643,19 @@ namespace CalreVex.IO.USB.CP2110
             var data = new byte[] { (Byte)(Encoding.Unicode.GetByteCount(product) + 2), 3 }.Concat(Encoding.Unicode.GetBytes(product));
             if (data.Count() > 63)
             {
-                this.hidDevice.SetFeature(0x63, data.Take(63).ToArray());
-                this.hidDevice.SetFeature(0x64, data.Skip(63).ToArray());
+                this.hidDevice.SetFeature((byte)ReportID.ProductString1, data.Take(63).ToArray());
+                this.hidDevice.SetFeature((byte)ReportID.ProductString2, data.Skip(63).ToArray());
             }
             else
             {
-                this.hidDevice.SetFeature(0x63, data.ToArray());
+                this.hidDevice.SetFeature((byte)ReportID.ProductString1, data.ToArray());
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public String GetSerialString()
         {
-            var serialPacket = this.hidDevice.GetFeature(0x65);
+            var serialPacket = this.hidDevice.GetFeature((byte)ReportID.SerialString);
             // The serial descriptor sits in one report, with the same length rule as the
             // two-report strings.
             return Encoding.Unicode.GetString(serialPacket.Skip(3).Take(serialPacket[1] - 2).ToArray());
@@ -671,7 +671,7 @@ namespace CalreVex.IO.USB.CP2110
                 throw new ArgumentException(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(1442));
             }
             var data = new byte[] { (Byte)(Encoding.Unicode.GetByteCount(serial) + 2), 3 }.Concat(Encoding.Unicode.GetBytes(serial));
-            this.hidDevice.SetFeature(0x65, data.ToArray());
+            this.hidDevice.SetFeature((byte)ReportID.SerialString, data.ToArray());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

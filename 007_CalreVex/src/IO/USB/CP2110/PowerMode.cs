@@ -1,7 +1,7 @@
 namespace CalreVex.IO.USB.CP2110
 {
     /// <summary>
-    /// Implicit values 0 to 2 follow declaration order; names are kept as they stand.
+    /// Implicit values 0 to 2 follow declaration order.
     /// </summary>
     public enum PowerMode
     {

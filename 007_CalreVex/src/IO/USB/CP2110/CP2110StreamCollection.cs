@@ -17,7 +17,7 @@ namespace CalreVex.IO.USB.CP2110
         private bool disposed = false;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public CP2110StreamCollection(System.IntPtr handle, ushort productId = 0xEA80, ushort vendorId = 0x10C4)
+        public CP2110StreamCollection(System.IntPtr handle, ushort productId = CP2110Stream.ProductId, ushort vendorId = CP2110Stream.VendorId)
         {
             // A window handle is needed so DeviceManagement can receive device change
             // notifications.
@@ -26,10 +26,10 @@ namespace CalreVex.IO.USB.CP2110
             this.vendorId = vendorId;
             this.productId = productId;
 
-            var pMgmnt = new System.Guid();
+            var hidGuid = new System.Guid();
             // Passes the HID class GUID, so only HID device arrivals and removals are reported.
-            NativeMethods.HidD_GetHidGuid(ref pMgmnt);
-            deviceMgmnt = new DeviceManagement(handle, pMgmnt);
+            NativeMethods.HidD_GetHidGuid(ref hidGuid);
+            deviceMgmnt = new DeviceManagement(handle, hidGuid);
             deviceMgmnt.DeviceConnectEvent += new System.EventHandler<DeviceManagement.DeviceChangeEventArgs>(DeviceAttached);
             deviceMgmnt.DeviceDisconnectEvent += new System.EventHandler<DeviceManagement.DeviceChangeEventArgs>(DeviceRemoved);
         }
@@ -55,8 +55,8 @@ namespace CalreVex.IO.USB.CP2110
         {
             // Picks up devices that were already attached before notifications started. Scan calls
             // Insert for each path, which skips a device already in the list.
-            foreach (string DevicePathName in HidIO.GetDevicePathNames())
-                Insert(DevicePathName);
+            foreach (string devicePathName in HidIO.GetDevicePathNames())
+                Insert(devicePathName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
