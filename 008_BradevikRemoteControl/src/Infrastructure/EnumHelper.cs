@@ -21,12 +21,12 @@ namespace Bradevik.RemoteControl.Infrastructure
             }
 
             // Pairs each field with its Description attributes. Fields without one never match.
-            var array =
+            var fieldAttributes =
                 from f in type.GetFields()
                 from a in f.GetCustomAttributes(typeof(System.ComponentModel.DescriptionAttribute), false)
                 select new { Field = f, Att = a };
             var match =
-                (from a in array
+                (from a in fieldAttributes
                  where ((System.ComponentModel.DescriptionAttribute)a.Att).Description == description
                  select a).FirstOrDefault();
             // No match returns default(T) instead of throwing. If descriptions repeat, the first
